@@ -6,12 +6,16 @@ public static partial class Scenes
 		RegisterTitle();
 		RegisterSelection();
 		RegisterPlay();
-		RegisterMiniGames();
+		RegisterCompareCard();
+		RegisterYardAndChase();
 		RegisterReports();
+		RegisterGradeReports();
 	}
 
 	static partial void RegisterSelection ();
 	static partial void RegisterPlay ();
-	static partial void RegisterMiniGames ();
+	static partial void RegisterCompareCard ();
+	static partial void RegisterYardAndChase ();
 	static partial void RegisterReports ();
+	static partial void RegisterGradeReports ();
 }
