@@ -1,4 +1,4 @@
-// The title screen (SplashScreen), the loading scene and the prefabs they use.
+// The title screen (SplashScreen), the loading scene, the DatabaseSample scene and the prefabs they use.
 using UnityEngine;
 
 public static partial class Scenes
@@ -22,6 +22,16 @@ public static partial class Scenes
 		});
 		Engine.RegisterScene("SplashScreen", BuildSplashScreen);
 		Engine.RegisterScene("LoadingScene", BuildLoadingScene);
+		// A scene holding only the sample component, which upgrades the database when it starts.
+		Engine.RegisterScene("DatabaseSample", () => Ui.Add<Database_Sample>("DatabaseSample", null));
+	}
+
+	/// <summary>A title button as NGUI has it: a caption label, tinted by UIButton on hover and press.</summary>
+	static GameObject TitleButton (string name, GameObject parent, string text)
+	{
+		GameObject go = Ui.Button(name, parent, text);
+		Ui.Add<UIButton>(go).tweenTarget = go.transform.Find(name + "Label").gameObject;
+		return go;
 	}
 
 	/// <summary>The objects every game scene finds by name: the analytics and game managers and the sound effects.</summary>
@@ -44,28 +54,35 @@ public static partial class Scenes
 		m.m_SoundManager = sound;
 		Ui.Set(m, "m_LoopBGSoundManager", Ui.Prefab("LoopBGSoundManager"));
 		m.m_SplshBG = Ui.Sprite("SplashBG", root).gameObject;
-		m.m_PlayButton = Ui.Button("PlayButton", root, "Play");
-		m.m_SettingsButton = Ui.Button("SettingsButton", root, "Settings");
-		m.m_ReportButton = Ui.Button("ReportButton", root, "Report");
-		m.m_UnlockAllLevelsButton = Ui.Button("UnlockAllLevelsButton", root, "Unlock all levels");
+		m.m_PlayButton = TitleButton("PlayButton", root, "Play");
+		Ui.Add<UIButtonKeyBinding>(m.m_PlayButton).keyCode = KeyCode.Return;
+		m.m_SettingsButton = TitleButton("SettingsButton", root, "Settings");
+		m.m_ReportButton = TitleButton("ReportButton", root, "Report");
+		m.m_UnlockAllLevelsButton = TitleButton("UnlockAllLevelsButton", root, "Unlock all levels");
 		m.m_Achievements = Ui.Obj("Achievements", root, false);
 		m.m_Loading_Text = Ui.Label("LoadingText", root, "Loading...").gameObject;
 
 		GameObject settings = Ui.Obj("SettingsContainer", root, false);
 		m.m_SettingsContainer = settings;
 		m.m_SettingsBg = Ui.Sprite("SettingsBg", settings).gameObject;
-		m.m_MusicButton = Ui.Button("MusicButton", settings, "ON");
-		m.m_SoundFXButton = Ui.Button("SoundFXButton", settings, "ON");
+		m.m_MusicButton = TitleButton("MusicButton", settings, "ON");
+		m.m_SoundFXButton = TitleButton("SoundFXButton", settings, "ON");
 		m.m_SoundSlider = Ui.Obj("SoundSlider", settings);
-		m.m_ResetButton = Ui.Button("ResetButton", settings, "Reset progress");
-		m.m_ReStoreButton = Ui.Button("RestoreButton", settings, "Restore purchases");
-		m.m_Donebutton = Ui.Button("DoneButton", settings, "Done");
+		m.m_ResetButton = TitleButton("ResetButton", settings, "Reset progress");
+		m.m_ReStoreButton = TitleButton("RestoreButton", settings, "Restore purchases");
+		m.m_Donebutton = TitleButton("DoneButton", settings, "Done");
+		// The language button opens the popup that lists Localization's languages.
+		GameObject languages = Ui.Obj("LanguagePopup", settings, false);
+		Ui.Add<LanguageSelection>(languages);
+		Ui.Add<UIButtonActivate>(TitleButton("LanguageButton", settings, "Language")).target = languages;
+		Localization localization = Ui.Add<Localization>("Localization", null);
+		localization.languages = new[] { Resources.Load<TextAsset>("English"), Resources.Load<TextAsset>("Spanish") };
 
 		GameObject alert = Ui.Obj("ResetAlert", root, false);
 		m.m_AlertViewContainer = alert;
 		Ui.Label("ResetAlertText", alert, "Reset all progress?");
-		m.m_YesButton = Ui.Button("YesButton", alert, "Yes");
-		m.m_NoButton = Ui.Button("NoButton", alert, "No");
+		m.m_YesButton = TitleButton("YesButton", alert, "Yes");
+		m.m_NoButton = TitleButton("NoButton", alert, "No");
 
 		m.m_PurchaseAlertViewContainer = PurchasePopup(root);
 	}

@@ -239,9 +239,9 @@ public class ComperLevelCompleteManager : MonoBehaviour {
 			// Worlds 5–7 get their own background loop back; other worlds keep whatever loop is
 			// playing.
 			if(Settings.get().worldId == 5) {
-				loop_BG_Sound_Manager.PlayAudio(Loop_BG_Sound_Manager.PLAY_LIST.COUNTYARD_BG);
-			}else if(Settings.get().worldId == 6) {
 				loop_BG_Sound_Manager.PlayAudio(Loop_BG_Sound_Manager.PLAY_LIST.COMPARE_BG);
+			}else if(Settings.get().worldId == 6) {
+				loop_BG_Sound_Manager.PlayAudio(Loop_BG_Sound_Manager.PLAY_LIST.COUNTYARD_BG);
 			}else if(Settings.get().worldId == 7) {
 				loop_BG_Sound_Manager.PlayAudio(Loop_BG_Sound_Manager.PLAY_LIST.NUMBER_CHASE_BG);
 			}
@@ -262,9 +262,9 @@ public class ComperLevelCompleteManager : MonoBehaviour {
 		isTouchEnable = false;
 		soundManager.PlayAudio (SoundManager.PLAY_LIST.BOTTON_SOUND);
 		if(Settings.get().worldId == 5) {
-			loop_BG_Sound_Manager.PlayAudio(Loop_BG_Sound_Manager.PLAY_LIST.COUNTYARD_BG);
-		}else if(Settings.get().worldId == 6) {
 			loop_BG_Sound_Manager.PlayAudio(Loop_BG_Sound_Manager.PLAY_LIST.COMPARE_BG);
+		}else if(Settings.get().worldId == 6) {
+			loop_BG_Sound_Manager.PlayAudio(Loop_BG_Sound_Manager.PLAY_LIST.COUNTYARD_BG);
 		}else if(Settings.get().worldId == 7) {
 			loop_BG_Sound_Manager.PlayAudio(Loop_BG_Sound_Manager.PLAY_LIST.NUMBER_CHASE_BG);
 		}

@@ -38,8 +38,8 @@ public class EnemyNode : MonoBehaviour
 	public int enemyType;
 	public bool bIsRightEnemy =false;
 	/// <summary>
-	/// A boss starts with 4. Regular zombies are set to -1, which marks them as having no
-	/// remaining-question count.
+	/// A boss starts with the 8 questions level 7 draws. Regular zombies are set to -1, which marks
+	/// them as having no remaining-question count.
 	/// </summary>
 	public int iremaningQus;
 	
@@ -212,11 +212,11 @@ public class EnemyNode : MonoBehaviour
 			
 			for( int i = 0 ; i < 4 ; i++ )
 			{
-				iremaningQus = 4 ;
+				iremaningQus = 8 ;
 				
 				// Reads four consecutive generator slots for this boss, highest first. The
-				// expression is 3 - i + 4 * totalEnemies, so with totalEnemies = 2 and i = 0 to 3
-				// it reads indices 11, 10, 9 and 8.
+				// expression is 7 - i + 4 * totalEnemies, so with totalEnemies = 0 and i = 0 to 3
+				// it reads indices 7, 6, 5 and 4; the refills take 3 down to 0.
 				Question q = QuestionGenerator.getInstance().getQuestionAtIndex( iremaningQus - 1 - i + parentWave.totalEnemies*4 );
 				
 				GameObject questionBg = null;

@@ -1659,11 +1659,11 @@ public class HudManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The amount passed in is never applied to the slider here. This only schedules the warning
-	/// check 1 second later.
+	/// Takes the shot off the slider and schedules the warning check 1 second later.
 	/// </summary>
 	public void reduceAmmoBy(float ammo){
 		
+		AmmoSlider.sliderValue = AmmoSlider.sliderValue - ammo;
 		Invoke("calculatAndShowWarnning",1.0f);
 	}
 	

@@ -120,7 +120,7 @@ public class TitleTests : GameTest
 		Assert.True(Settings.get().UnlockAllWorlds);
 		Run("tap ReportButton", "wait 0.2");
 		Assert.Contains(FlurryAndroid.Events, e => e.StartsWith("REPORT_BUTTON_TAP"));
-		Engine.Errors.RemoveAll(e => e.Contains("No scene named ReportScreen"));
+		Assert.Equal("ReportScreen", Application.loadedLevelName);
 	}
 
 	[Fact]
@@ -144,10 +144,13 @@ public class TitleTests : GameTest
 	public void PlayGoesThroughTheLoadingSceneAndLogsItsEvent ()
 	{
 		StartGame();
-		Run("tap PlayButton", "wait 0.1");
-		Assert.Equal("LoadingScene", Application.loadedLevelName);
+		Run("tap PlayButton");
+		// Frame by frame: the loading scene comes between the title and the world screen.
+		System.Collections.Generic.List<string> seen = new System.Collections.Generic.List<string>();
+		while (seen.Count < 10 && Application.loadedLevelName != "WorldSceen") { Run("wait 0.01"); seen.Add(Application.loadedLevelName); }
+		Assert.Contains("LoadingScene", seen);
+		Assert.Equal("WorldSceen", Application.loadedLevelName);
 		Assert.Contains("MvZ_PLAY", FlurryAndroid.Events);
-		Engine.Errors.RemoveAll(e => e.Contains("No scene named WorldSceen"));
 	}
 
 	[Fact]

@@ -54,11 +54,14 @@ namespace UnityEngine
 
 		internal static IEnumerable<GameObject> AllLive () { return live.Where(g => !g.destroyed).ToList(); }
 
-		/// <summary>The active object of that name that was made last, or null.</summary>
+		/// <summary>The active object of that name that was made last, or null. "Parent/Name" also names its parents.</summary>
 		public static GameObject FindActive (string name)
 		{
-			return AllLive().LastOrDefault(g => g.name == name && g.activeInHierarchy);
+			string[] path = name.Split('/');
+			return AllLive().LastOrDefault(g => g.activeInHierarchy && Named(g.transform, path, path.Length - 1));
 		}
+
+		static bool Named (Transform t, string[] path, int i) { return i < 0 || (t != null && t.name == path[i] && Named(t.parent, path, i - 1)); }
 
 		public static IEnumerable<GameObject> ActiveObjects () { return AllLive().Where(g => g.activeInHierarchy); }
 
