@@ -21,6 +21,7 @@ public static partial class Scenes
 		m.m_SoundManager = sound;
 		m.m_InGameBG = Ui.Sprite("InGameBG", root).gameObject;
 		m.m_BackButton = Ui.Button("BackButton", root, "Back");
+		OnTapSend(Ui.Button("MoreInfoButton", root, "?"), m, "OpenPopUpScreen");
 		string[] ids = { "0k", "1G", "2G", "3G", "4G" };
 		string[] titles = { "Kindergarten", "1st Grade", "2nd Grade", "3rd Grade", "4th Grade" };
 		m.arrButton = new GameObject[5];

@@ -13,13 +13,6 @@ public class SelectionTests : GameTest
 		Assert.Equal("WorldSceen", Application.loadedLevelName);
 	}
 
-	/// <summary>The scene a picker asked for: loaded if it exists, else the one "No scene named" error its load gave.</summary>
-	static void AssertAsked (string scene)
-	{
-		if (Engine.HasScene(scene)) Assert.Equal(scene, Application.loadedLevelName);
-		else Assert.Equal(1, Engine.Errors.RemoveAll(e => e.Contains("No scene named " + scene)));
-	}
-
 	static GameObject Child (string parent, string path) { return GameObject.Find(parent).transform.FindChild(path).gameObject; }
 
 	static float Slider (string name) { return Active(name).GetComponent<UISlider>().sliderValue; }
@@ -157,7 +150,7 @@ public class SelectionTests : GameTest
 		Assert.Equal(2, Settings.get().levelId);
 		Assert.Equal(1, Settings.get().difficultyId);
 		Assert.Contains("MvZ_GAME_DIFFICULTY_1_LAUNCH_WORLD_SUBTRACTION_LEVEL_2", FlurryAndroid.Events);
-		AssertAsked("inGameScene");
+		Assert.Equal("inGameScene", Application.loadedLevelName);
 	}
 
 	[Fact]
@@ -179,7 +172,7 @@ public class SelectionTests : GameTest
 		Run("drag 2_Medium", "tap Level1", "wait 0.5");
 		Assert.Equal(2, Settings.get().difficultyId);
 		Assert.Contains("MvZ_GAME_DIFFICULTY_2_LAUNCH_WORLD_ADDITION_LEVEL_1", FlurryAndroid.Events);
-		AssertAsked("inGameScene");
+		Assert.Equal("inGameScene", Application.loadedLevelName);
 	}
 
 	[Fact]
@@ -216,7 +209,7 @@ public class SelectionTests : GameTest
 		Run("tap Level2", "wait 0.5");
 		Assert.Equal(2, Settings.get().levelId);
 		Assert.Contains("MvZ_GAME_DIFFICULTY_1_LAUNCH_WORLD_COUNT_YARD_LEVEL_2", FlurryAndroid.Events);
-		AssertAsked("MiniGame_CountYard");
+		Assert.Equal("MiniGame_CountYard", Application.loadedLevelName);
 	}
 
 	[Fact]
@@ -228,7 +221,7 @@ public class SelectionTests : GameTest
 		{
 			ToWorlds();
 			Run("tap " + zones[i], "wait 0.5", "tap Level1", "wait 0.5");
-			AssertAsked(games[i]);
+			Assert.Equal(games[i], Application.loadedLevelName);
 			Assert.Empty(Engine.Errors);
 		}
 	}

@@ -42,8 +42,6 @@ namespace UnityEngine
 
 		public static void Destroy (Object obj, float t) { if (!IsNull(obj)) Engine.ScheduleDestroy(obj, t); }
 
-		public static void DestroyImmediate (Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
-
 		public static void DontDestroyOnLoad (Object obj)
 		{
 			GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
@@ -90,11 +88,6 @@ namespace UnityEngine
 			Engine.Register(this);
 		}
 
-		public GameObject (string name, params Type[] types) : this(name)
-		{
-			foreach (Type t in types) AddComponent(t);
-		}
-
 		public Transform transform { get { return (Transform)components[0]; } }
 		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return activeSelfValue; } }
@@ -121,13 +114,6 @@ namespace UnityEngine
 			if (was != now) Engine.ActiveChanged(this, now);
 		}
 
-		public void SetActiveRecursively (bool state)
-		{
-			foreach (Transform t in transform.SelfAndDescendants()) t.gameObject.SetActive(state);
-		}
-
-		public bool CompareTag (string t) { return tag == t; }
-
 		public T AddComponent<T> () where T : Component { return (T)AddComponent(typeof(T)); }
 
 		public Component AddComponent (Type type)
@@ -149,12 +135,6 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T> () where T : class { return GetComponent(typeof(T)) as T; }
-
-		public Component GetComponent (string type)
-		{
-			foreach (Component c in components) if (!c.destroyed && c.GetType().Name == type) return c;
-			return null;
-		}
 
 		public T[] GetComponents<T> () where T : class
 		{
@@ -193,12 +173,6 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
 		}
 
-		public void BroadcastMessage (string methodName, object value, SendMessageOptions options)
-		{
-			foreach (Transform t in transform.SelfAndDescendants().ToArray())
-				if (t.gameObject.activeInHierarchy) t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-		}
-
 		/// <summary>Finds an active object by name, or by a path of names from a root.</summary>
 		public static GameObject Find (string name)
 		{
@@ -223,8 +197,6 @@ namespace UnityEngine
 			return Engine.AllLive().FirstOrDefault(go => go.activeInHierarchy && go.tag == tag);
 		}
 
-		public static GameObject FindWithTag (string tag) { return FindGameObjectWithTag(tag); }
-
 		public static GameObject[] FindGameObjectsWithTag (string tag)
 		{
 			return Engine.AllLive().Where(go => go.activeInHierarchy && go.tag == tag).ToArray();
@@ -243,17 +215,12 @@ namespace UnityEngine
 
 		public T GetComponent<T> () where T : class { return gameObject.GetComponent<T>(); }
 		public Component GetComponent (Type type) { return gameObject.GetComponent(type); }
-		public Component GetComponent (string type) { return gameObject.GetComponent(type); }
-		public T[] GetComponents<T> () where T : class { return gameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T> () where T : class { return gameObject.GetComponentInChildren<T>(); }
-		public T[] GetComponentsInChildren<T> () where T : class { return gameObject.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T> (bool includeInactive) where T : class { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-		public bool CompareTag (string t) { return gameObject.tag == t; }
 		public void SendMessage (string methodName) { gameObject.SendMessage(methodName); }
 		public void SendMessage (string methodName, object value) { gameObject.SendMessage(methodName, value); }
 		public void SendMessage (string methodName, SendMessageOptions options) { gameObject.SendMessage(methodName, options); }
 		public void SendMessage (string methodName, object value, SendMessageOptions options) { gameObject.SendMessage(methodName, value, options); }
-		public void BroadcastMessage (string methodName, object value, SendMessageOptions options) { gameObject.BroadcastMessage(methodName, value, options); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -305,10 +272,8 @@ namespace UnityEngine
 
 		public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
 		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-		public Vector3 eulerAngles { get { return localEulerAngles; } set { localEulerAngles = value; } }
+		public void Rotate (float x, float y, float z) { localEulerAngles = localEulerAngles + new Vector3(x, y, z); }
 
-		public void Rotate (Vector3 euler) { localEulerAngles = localEulerAngles + euler; }
-		public void Rotate (float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 
 		/// <summary>Finds a child by name, or by a path of names; inactive children count.</summary>
 		public Transform Find (string name)
@@ -323,10 +288,6 @@ namespace UnityEngine
 		}
 
 		public Transform FindChild (string name) { return Find(name); }
-
-		public bool IsChildOf (Transform p) { for (Transform t = this; t != null; t = t.mParent) if (t == p) return true; return false; }
-
-		public void DetachChildren () { foreach (Transform c in children.ToArray()) c.parent = null; }
 
 		public IEnumerator GetEnumerator () { return children.ToList().GetEnumerator(); }
 
@@ -355,28 +316,12 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout = true;
-
 		public Coroutine StartCoroutine (IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 
-		public Coroutine StartCoroutine (string methodName) { return StartCoroutine(methodName, null); }
 
-		public Coroutine StartCoroutine (string methodName, object value)
-		{
-			MethodInfo m = Engine.FindMethod(GetType(), methodName, value == null ? 0 : 1);
-			return StartCoroutine((IEnumerator)m.Invoke(this, value == null ? null : new[] { value }));
-		}
-
-		public void StopCoroutine (string methodName) { Engine.StopCoroutines(this, methodName); }
-		public void StopCoroutine (IEnumerator routine) { Engine.StopCoroutine(this, routine); }
-		public void StopCoroutine (Coroutine routine) { if (routine != null) Engine.StopCoroutine(this, routine.routine); }
-		public void StopAllCoroutines () { Engine.StopCoroutines(this, null); }
-
-		public void Invoke (string methodName, float time) { Engine.Invoke(this, methodName, time, -1f); }
-		public void InvokeRepeating (string methodName, float time, float repeatRate) { Engine.Invoke(this, methodName, time, repeatRate); }
+		public void Invoke (string methodName, float time) { Engine.Invoke(this, methodName, time); }
 		public void CancelInvoke () { Engine.CancelInvoke(this, null); }
 		public void CancelInvoke (string methodName) { Engine.CancelInvoke(this, methodName); }
-		public bool IsInvoking (string methodName) { return Engine.IsInvoking(this, methodName); }
 
 		public static void print (object message) { Debug.Log(message); }
 	}

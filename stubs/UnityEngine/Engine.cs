@@ -26,7 +26,7 @@ namespace UnityEngine
 		{
 			public MonoBehaviour owner;
 			public string method;
-			public float at, repeat;
+			public float at;
 		}
 
 		static readonly List<GameObject> live = new List<GameObject>();
@@ -190,7 +190,7 @@ namespace UnityEngine
 
 		internal static Coroutine StartCoroutine (MonoBehaviour owner, IEnumerator body)
 		{
-			Routine r = new Routine { owner = owner, body = body, handle = new Coroutine { routine = body } };
+			Routine r = new Routine { owner = owner, body = body, handle = new Coroutine() };
 			if (Advance(r)) routines.Add(r);
 			return r.handle;
 		}
@@ -230,29 +230,14 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void StopCoroutine (MonoBehaviour owner, IEnumerator body)
+		internal static void Invoke (MonoBehaviour owner, string method, float time)
 		{
-			routines.RemoveAll(r => r.owner == owner && r.body == body);
-		}
-
-		internal static void StopCoroutines (MonoBehaviour owner, string name)
-		{
-			routines.RemoveAll(r => r.owner == owner && (name == null || r.body.GetType().Name.Contains("<" + name + ">")));
-		}
-
-		internal static void Invoke (MonoBehaviour owner, string method, float time, float repeat)
-		{
-			invocations.Add(new Invocation { owner = owner, method = method, at = Time.time + time, repeat = repeat });
+			invocations.Add(new Invocation { owner = owner, method = method, at = Time.time + time });
 		}
 
 		internal static void CancelInvoke (MonoBehaviour owner, string method)
 		{
 			invocations.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-		}
-
-		internal static bool IsInvoking (MonoBehaviour owner, string method)
-		{
-			return invocations.Any(i => i.owner == owner && (method == null || i.method == method));
 		}
 
 		static void RunInvocations ()
@@ -261,7 +246,7 @@ namespace UnityEngine
 			{
 				if (!invocations.Contains(i) || Time.time < i.at) continue;
 				if (i.owner.destroyed) { invocations.Remove(i); continue; }
-				if (i.repeat > 0) i.at += i.repeat; else invocations.Remove(i);
+				invocations.Remove(i);
 				CallMethod(i.owner, i.method, null);
 			}
 		}

@@ -82,7 +82,6 @@ namespace UnityEngine
 
 	public class Texture : Object
 	{
-		public int width = 1, height = 1;
 	}
 
 	public class Texture2D : Texture { }
@@ -127,17 +126,10 @@ namespace UnityEngine
 
 		public static bool HasKey (string key) { return Values.ContainsKey(key); }
 		public static void DeleteKey (string key) { if (Values.Remove(key)) Save(); }
-		public static void DeleteAll () { Values.Clear(); Save(); }
 		public static void SetInt (string key, int value) { Set(key, value.ToString()); }
-		public static void SetFloat (string key, float value) { Set(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
 		public static void SetString (string key, string value) { Set(key, value ?? ""); }
 		public static int GetInt (string key) { return GetInt(key, 0); }
 		public static int GetInt (string key, int defaultValue) { return Values.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : defaultValue; }
-		public static float GetFloat (string key) { return GetFloat(key, 0f); }
-		public static float GetFloat (string key, float defaultValue)
-		{
-			return Values.TryGetValue(key, out string v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : defaultValue;
-		}
 		public static string GetString (string key) { return GetString(key, ""); }
 		public static string GetString (string key, string defaultValue) { return Values.TryGetValue(key, out string v) ? v : defaultValue; }
 	}
@@ -191,9 +183,7 @@ namespace UnityEngine
 
 		public static bool GetKeyDown (KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyUp (KeyCode key) { return up.Contains(key); }
-		public static bool GetKey (KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown (string name) { return down.Contains(Parse(name)); }
-		public static bool GetKeyUp (string name) { return up.Contains(Parse(name)); }
 
 		static KeyCode Parse (string name)
 		{
@@ -236,7 +226,6 @@ namespace UnityEngine
 		public static bool Verbose = Environment.GetEnvironmentVariable("GAME_LOG") == "1";
 
 		public static void Log (object message) { if (Verbose) Console.Error.WriteLine(message); }
-		public static void LogWarning (object message) { if (Verbose) Console.Error.WriteLine("Warning: " + message); }
 		public static void LogError (object message) { Console.Error.WriteLine("Error: " + message); }
 	}
 
@@ -244,8 +233,6 @@ namespace UnityEngine
 	{
 		static System.Random rng = new System.Random();
 
-		public static int seed { set { rng = new System.Random(value); } }
-		public static float value { get { return (float)rng.NextDouble(); } }
 		/// <summary>An int from min up to, not including, max (min when max is not above it).</summary>
 		public static int Range (int min, int max) { return max <= min ? min : rng.Next(min, max); }
 		public static float Range (float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
@@ -259,17 +246,12 @@ namespace UnityEngine
 		public WaitForSeconds (float seconds) { this.seconds = seconds; }
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-
 	public sealed class Coroutine : YieldInstruction
 	{
-		internal System.Collections.IEnumerator routine;
 		internal bool done;
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
 
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class AddComponentMenu : Attribute { public AddComponentMenu (string menuName) { } }
@@ -285,7 +267,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled = true;
-		public bool isTrigger;
 	}
 
 	public class BoxCollider : Collider
@@ -297,8 +278,6 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public bool useGravity = true;
-		public bool isKinematic;
-		public Vector3 velocity;
 	}
 
 	public class Collision
@@ -317,12 +296,9 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public bool loop;
-		public float volume = 1f;
-		public bool mute;
 		public bool isPlaying { get; private set; }
 		public void Play () { isPlaying = clip != null; }
 		public void Stop () { isPlaying = false; }
-		public void PlayOneShot (AudioClip c) { }
 	}
 
 	public struct Vector2
@@ -346,12 +322,7 @@ namespace UnityEngine
 		public Vector3 (float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
-		public static Vector3 up { get { return new Vector3(0, 1, 0); } }
-		public static Vector3 down { get { return new Vector3(0, -1, 0); } }
-		public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
-		public static Vector3 right { get { return new Vector3(1, 0, 0); } }
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
-		public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
 		public static Vector3 operator + (Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator - (Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
 		public static Vector3 operator - (Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
@@ -363,7 +334,6 @@ namespace UnityEngine
 		public override bool Equals (object o) { return o is Vector3 v && this == v; }
 		public override int GetHashCode () { return x.GetHashCode() ^ y.GetHashCode() << 2 ^ z.GetHashCode() >> 2; }
 		public static float Distance (Vector3 a, Vector3 b) { return (a - b).magnitude; }
-		public static Vector3 Lerp (Vector3 a, Vector3 b, float t) { return a + (b - a) * t; }
 		public static Vector3 Scale (Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 		public override string ToString () { return "(" + x.ToString("0.0") + ", " + y.ToString("0.0") + ", " + z.ToString("0.0") + ")"; }
 	}
@@ -387,10 +357,6 @@ namespace UnityEngine
 		public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f); } }
 		public static Color gray { get { return grey; } }
 		public static Color red { get { return new Color(1, 0, 0); } }
-		public static Color green { get { return new Color(0, 1, 0); } }
-		public static Color blue { get { return new Color(0, 0, 1); } }
-		public static Color yellow { get { return new Color(1, 0.92f, 0.016f); } }
-		public static Color clear { get { return new Color(0, 0, 0, 0); } }
 		public static Color Lerp (Color x, Color y, float t) { return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t); }
 		public static bool operator == (Color x, Color y) { return Math.Abs(x.r - y.r) < 1e-4 && Math.Abs(x.g - y.g) < 1e-4 && Math.Abs(x.b - y.b) < 1e-4 && Math.Abs(x.a - y.a) < 1e-4; }
 		public static bool operator != (Color x, Color y) { return !(x == y); }
@@ -402,14 +368,7 @@ namespace UnityEngine
 	public static class Mathf
 	{
 		public const float PI = (float)Math.PI;
-		public static float Abs (float f) { return Math.Abs(f); }
 		public static float Clamp01 (float f) { return f < 0 ? 0 : f > 1 ? 1 : f; }
-		public static float Clamp (float f, float min, float max) { return f < min ? min : f > max ? max : f; }
-		public static int Clamp (int f, int min, int max) { return f < min ? min : f > max ? max : f; }
-		public static float Lerp (float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-		public static int RoundToInt (float f) { return (int)Math.Round(f); }
 		public static float Sin (float f) { return (float)Math.Sin(f); }
-		public static float Min (float a, float b) { return Math.Min(a, b); }
-		public static float Max (float a, float b) { return Math.Max(a, b); }
 	}
 }
