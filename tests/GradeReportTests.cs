@@ -23,22 +23,14 @@ public class GradeReportTests : GameTest
 				(string)q[4], (string)q[5], q[6] is int a ? a : 0, q[7] is int b ? b : 0, (int)q[2], (int)q[1], (int)q[3]);
 	}
 
-	/// <summary>Buys the unlock through the popup, then opens the grade report from the report home (before that exists, as its "by grade" button does).</summary>
+	/// <summary>Buys the unlock through the popup, then opens the grade report from the report home.</summary>
 	void OpenGrades ()
 	{
 		June.Payments.PurchaseManager.Instance.SucceedPurchases = true;
 		Do("tap ReportButton", "tap BuyButton");
 		Assert.True(Settings.get().UnlockAllWorlds);
-		if (Engine.HasScene("ReportScreen"))
-		{
-			Do("tap ReportButton", "wait 0.5");
-			Do("tap " + Object.FindObjectOfType<ReportScreenManager>().m_ReportButtonByStandard.name, "wait 0.1");
-		}
-		else
-		{
-			SceneManager.ChangeScene("StandardGradeScene", true);
-			Run("wait 0.5");
-		}
+		Do("tap ReportButton", "wait 0.5");
+		Do("tap " + Object.FindObjectOfType<ReportScreenManager>().m_ReportButtonByStandard.name, "wait 0.1");
 		Assert.Equal("StandardGradeScene", Application.loadedLevelName);
 	}
 
@@ -69,11 +61,8 @@ public class GradeReportTests : GameTest
 			Assert.Null(Active(g + "_ProgressBar"));
 			Assert.True(Active(g + "_RightContainer").transform.FindChild("Arrow").gameObject.activeSelf);
 		}
-		if (Engine.HasScene("ReportScreen"))
-		{
-			Do("tap BackButton", "wait 0.2");
-			Assert.Equal("ReportScreen", Application.loadedLevelName);
-		}
+		Do("tap BackButton", "wait 0.2");
+		Assert.Equal("ReportScreen", Application.loadedLevelName);
 	}
 
 	[Fact]
@@ -151,8 +140,7 @@ public class GradeReportTests : GameTest
 		Assert.DoesNotContain((int)k[0][0], ids);
 		Assert.Contains((int)k[1][0], ids);
 		Run("wait 0.2");
-		if (Engine.HasScene("inGameScene")) Assert.Equal("inGameScene", Application.loadedLevelName);
-		else Engine.Errors.RemoveAll(e => e.Contains("No scene named inGameScene"));
+		Assert.Equal("inGameScene", Application.loadedLevelName);
 	}
 
 	[Fact]
@@ -168,8 +156,17 @@ public class GradeReportTests : GameTest
 		Assert.Equal(29, ids.Count);
 		Assert.DoesNotContain(5001, ids);
 		Run("wait 0.2");
-		if (Engine.HasScene("MiniGame_CompareCard")) Assert.Equal("MiniGame_CompareCard", Application.loadedLevelName);
-		else Engine.Errors.RemoveAll(e => e.Contains("No scene named MiniGame_CompareCard"));
+		Assert.Equal("MiniGame_CompareCard", Application.loadedLevelName);
+		// Played through, the result's report button returns to this sub-standard's question list.
+		Run("wait 3");
+		for (int i = 0; i < 29; i++)
+		{
+			MiniGameCompare q = MiniGameCompareModel.getInstance().arrQusetion[int.Parse(LabelText("QuestionCount").Split('/')[0]) - 1];
+			Do("tap " + (q.operand1 > q.operand2 ? "GreaterThan" : q.operand1 == q.operand2 ? "EqualTo" : "LessThan") + "Button", "wait 6");
+		}
+		Do("tap NextLevelButton", "wait 0.5");
+		Assert.Equal("StandardQuestionsScene", Application.loadedLevelName);
+		Assert.Equal("K.CC.7", LabelText("StandardTitle"));
 	}
 
 	[Fact]

@@ -31,11 +31,17 @@ public class ReportTests : GameTest
 	/// <summary>Addition level 1, easy: ten questions of pattern ADD1.</summary>
 	static List<QusLevel> AddLevel1 () { return QuestionGenerator.getInstance().getQuestionsFor(1, 1, 1); }
 
-	/// <summary>A scene left for one another helper builds: reached when it exists, else only asked for.</summary>
-	static void AssertSceneAskedFor (string scene)
+	/// <summary>Cures each zombie with its right answer until the result screen shows.</summary>
+	void PlayOut ()
 	{
-		if (Engine.HasScene(scene)) Assert.Equal(scene, Application.loadedLevelName);
-		else Assert.Equal(1, Engine.Errors.RemoveAll(e => e.Contains("No scene named " + scene)));
+		for (int i = 0; i < 500 && Active("LevelCleared") == null; i++)
+		{
+			if (Active("Tutorial") != null) Run("tap Tutorial");
+			EnemyNode n = GameObject.Find("InGame").GetComponent<InGameManager>().arrEnemyNode.Select(g => g.GetComponent<EnemyNode>()).FirstOrDefault(e => !e.isEnemyDei);
+			if (n == null) { Run("wait 1"); continue; }
+			foreach (char c in n.correctAnswer.ToString()) Run("tap " + c);
+			Run("tap FireButton", "wait 0.6");
+		}
 	}
 
 	static string Child (string parent, string child) { return Active(parent).transform.FindChild(child).GetComponent<UILabel>().text; }
@@ -52,7 +58,7 @@ public class ReportTests : GameTest
 		Assert.Equal("SplashScreen", Application.loadedLevelName);
 		Run("tap ReportButton", "wait 0.5", "tap ByGradeButton", "wait 0.5");
 		Assert.Contains(FlurryAndroid.Events, e => e.StartsWith("REPORT_BY_GRADE_TAP"));
-		AssertSceneAskedFor("StandardGradeScene");
+		Assert.Equal("StandardGradeScene", Application.loadedLevelName);
 	}
 
 	[Fact]
@@ -124,10 +130,21 @@ public class ReportTests : GameTest
 		Assert.True(LocalStorage.Instance.GetBool("PLAY_GAME_FROM_REPORT"));
 		Assert.Equal("ReportQuestionScene", LocalStorage.Instance.GetString("PLAY_GAME_FROM_REPORT_SCENE_NAME"));
 		Assert.Equal(1, Settings.get().worldId);
-		Assert.Equal(28f, QuestionGenerator.getInstance().maxQuestionInLevel());
-		Assert.DoesNotContain(Enumerable.Range(0, 28), i => QuestionGenerator.getInstance().getQuestionIdAtIndex(i) == qs[0].questionsId || QuestionGenerator.getInstance().getQuestionIdAtIndex(i) == qs[3].questionsId);
+		QuestionGenerator gen = QuestionGenerator.getInstance();
+		Assert.Equal(28f, gen.maxQuestionInLevel());
+		Assert.DoesNotContain(Enumerable.Range(0, 28).Select(gen.getQuestionIdAtIndex), id => id == qs[0].questionsId || id == qs[3].questionsId);
 		Run("wait 0.5");
-		AssertSceneAskedFor("inGameScene");
+		Assert.Equal("inGameScene", Application.loadedLevelName);
+		PlayOut();
+		Assert.Equal("congratulations", Active("LevelCleared").GetComponent<UISprite>().spriteName);
+		Assert.Equal("28 / 28", LabelText("SaveCount"));
+		Run("tap NextButton", "wait 0.5");
+		Assert.Equal("ReportQuestionScene", Application.loadedLevelName);
+		// The 28 answers are stored; the flag stays set until a level picker clears it.
+		Assert.Equal(34, Database.GetReocrdCount("tQuestionStats"));
+		Assert.True(LocalStorage.Instance.GetBool("PLAY_GAME_FROM_REPORT"));
+		Run("tap BackButton", "wait 0.2");
+		Assert.Equal("ReportPetternScene", Application.loadedLevelName);
 	}
 
 	[Fact]
@@ -144,10 +161,20 @@ public class ReportTests : GameTest
 		Assert.Contains(string.Format("label WorldTitle: {0} {1} {2}", card.leftOperand.Replace("N", ""), sign, card.rightOperand.Replace("N", "")), Look());
 		Run("tap RePlayButton");
 		Assert.True(LocalStorage.Instance.GetBool("IS_COMPARE_OPARATOR"));
-		Assert.Equal(24, MiniGameCompareModel.getInstance().arrQusetion.Count);
-		Assert.DoesNotContain(MiniGameCompareModel.getInstance().arrQusetion, c => c.questionsId == card.questionsId);
+		List<MiniGameCompare> cards = MiniGameCompareModel.getInstance().arrQusetion;
+		Assert.Equal(24, cards.Count);
+		Assert.DoesNotContain(cards, c => c.questionsId == card.questionsId);
 		Run("wait 0.5");
-		AssertSceneAskedFor("MiniGame_CompareCard");
+		Assert.Equal("MiniGame_CompareCard", Application.loadedLevelName);
+		Run("wait 3");
+		for (int i = 0; i < 24; i++)
+		{
+			MiniGameCompare q = cards[int.Parse(LabelText("QuestionCount").Split('/')[0]) - 1];
+			Run("tap " + (q.operand1 > q.operand2 ? "GreaterThan" : q.operand1 == q.operand2 ? "EqualTo" : "LessThan") + "Button", "wait 6");
+		}
+		Assert.Equal("congratulations", Active("LevelCleared").GetComponent<UISprite>().spriteName);
+		Run("tap NextLevelButton", "wait 0.5");
+		Assert.Equal("ReportQuestionScene", Application.loadedLevelName);
 	}
 
 	[Fact]

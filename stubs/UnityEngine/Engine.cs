@@ -50,7 +50,6 @@ namespace UnityEngine
 
 		public static void RegisterScene (string name, Action build) { scenes[name] = build; }
 		public static void RegisterPrefab (string path, Func<GameObject> build) { prefabs[path] = build; }
-		public static bool HasScene (string name) { return scenes.ContainsKey(name); }
 
 		internal static IEnumerable<GameObject> AllLive () { return live.Where(g => !g.destroyed).ToList(); }
 
