@@ -133,7 +133,9 @@ public class PlayTests : GameTest
 		Shoot(bonus.correctAnswer);
 		Run("wait 0.5");
 		Assert.Equal("Health_pack", SpriteName("AmmoHealthPack"));
-		Run("wait 3");
+		// The pack lands about 2.7 s later; other zombies may still reach the end, and a missed
+		// shot may bring up the direction help, meanwhile.
+		for (int i = 0; i < 40 && Slider("HealthBar") < 1f; i++) { CloseHelp(); Run("wait 0.1"); }
 		Assert.Equal(1f, Slider("HealthBar"));
 		Assert.Null(Active("LowHealth"));
 	}
