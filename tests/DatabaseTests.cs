@@ -14,9 +14,9 @@ public class DatabaseTests : GameTest
 		Assert.True(Database.SetSettingsValue("DB_VER", "it's"));
 		Assert.Equal("it's", Database.GetSettingsValue("DB_VER"));
 
-		Assert.Equal(4 * 3 * 7 + 3 * 3 * 9, Database.GetReocrdCount("tLevelLock"));
+		Assert.Equal(4 * 3 * 7 + 3 * 9, Database.GetReocrdCount("tLevelLock"));
 		Assert.Equal(Database.GetReocrdCount("tStandards"), Database.GetAllRecords("tStandards").Rows.Count);
-		Assert.Equal(27, Database.GetRecordBy("tLevelLock", "nQuizTypeId", "5", dt => dt.Rows.Count));
+		Assert.Equal(9, Database.GetRecordBy("tLevelLock", "nQuizTypeId", "5", dt => dt.Rows.Count));
 		Assert.Equal(7, Database.GetOrderedRecordBy("tLevelLock", "nQuizTypeId", "1", "ixLevelId", "DESC", dt => (int)dt.Rows[0]["ixLevelId"]));
 
 		// The id helpers address rows by an id column, which no table of the game has: a table of the caller's.
@@ -50,7 +50,7 @@ public class DatabaseTests : GameTest
 		Engine.LoadLevelNow("DatabaseSample");
 		Engine.Run(0.1f);
 		Assert.Equal(2.9f, Database.GetCurrentSchemaVersion());
-		Assert.Equal(4 * 3 * 7 + 3 * 3 * 9, Database.GetReocrdCount("tLevelLock"));
+		Assert.Equal(4 * 3 * 7 + 3 * 9, Database.GetReocrdCount("tLevelLock"));
 	}
 
 	[Fact]

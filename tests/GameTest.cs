@@ -40,6 +40,7 @@ public abstract class GameTest : IDisposable
 	protected static GameObject Active (string name) { return Engine.FindActive(name); }
 
 	protected static string LabelText (string name) { return Active(name).GetComponent<UILabel>().text; }
+	protected static float Slider (string name) { return Active(name).GetComponent<UISlider>().sliderValue; }
 
 	public void Dispose ()
 	{

@@ -9,7 +9,6 @@ public class PlayTests : GameTest
 {
 	static InGameManager Game { get { return GameObject.Find("InGame").GetComponent<InGameManager>(); } }
 	static HudManager Hud { get { return GameObject.Find("InGame").GetComponent<HudManager>(); } }
-	static float Slider (string name) { return Active(name).GetComponent<UISlider>().sliderValue; }
 	static int Count (string sql) { return Convert.ToInt32(Database.ExecuteScalar(sql)); }
 
 	/// <summary>From the title through the world screen and the level picker into an easy level.</summary>

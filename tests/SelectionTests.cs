@@ -15,7 +15,6 @@ public class SelectionTests : GameTest
 
 	static GameObject Child (string parent, string path) { return GameObject.Find(parent).transform.FindChild(path).gameObject; }
 
-	static float Slider (string name) { return Active(name).GetComponent<UISlider>().sliderValue; }
 
 	[Fact]
 	public void BackAndEscapeReturnToTheScreenBefore ()

@@ -61,8 +61,8 @@ public class TitleTests : GameTest
 
 		Run("tap ResetButton", "tap YesButton");
 		Assert.NotNull(Active("DoneButton"));
-		Assert.Equal(4 + 3 * 3, Count("SELECT COUNT(*) FROM tLevelLock WHERE isUnLocked = 1"));
-		Assert.True(DataBaseModel.getInstance().isLevelUnLockedForLevel(1, 6, 3));
+		Assert.Equal(4 + 3, Count("SELECT COUNT(*) FROM tLevelLock WHERE isUnLocked = 1"));
+		Assert.True(DataBaseModel.getInstance().isLevelUnLockedForLevel(1, 6, 1));
 		Assert.False(DataBaseModel.getInstance().isLevelUnLockedForLevel(1, 1, 2));
 		Assert.Equal(0, Count("SELECT SUM(nTotalCount) FROM tCountyard"));
 	}

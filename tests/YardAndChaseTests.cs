@@ -11,7 +11,7 @@ public class YardAndChaseTests : GameTest
 	void Open (string zone, string scene, int level = 1)
 	{
 		StartGame();
-		if (level > 1) DataBaseModel.getInstance().unLockNextLevel(level, zone == "Zone1" ? 6 : 7, 1);
+		for (int l = 2; l <= level; l++) DataBaseModel.getInstance().unLockNextLevel(l, zone == "Zone1" ? 6 : 7, 1);
 		Run("tap PlayButton", "wait 0.5", "tap " + zone, "wait 0.5");
 		if (level > 1)
 		{
@@ -31,10 +31,12 @@ public class YardAndChaseTests : GameTest
 		return name + "/" + Active(name).GetComponentInChildren<CountYardBoxScript>().name;
 	}
 
-	/// <summary>Waits until the zombie has asked (taps count from then on) and returns the number.</summary>
+	/// <summary>Waits until the zombie has asked (taps count 0.5 s after the number shows; the bigger
+	/// the grid, the longer it takes to lay out) and returns the number.</summary>
 	int Asked ()
 	{
-		Run("wait 7.5");
+		for (int i = 0; i < 40 && (Active("FindAnswer") == null || LabelText("FindText") != "Find"); i++) Run("wait 0.5");
+		Run("wait 0.6");
 		return int.Parse(LabelText("FindAnswer"));
 	}
 
@@ -54,6 +56,21 @@ public class YardAndChaseTests : GameTest
 		Assert.NotNull(Active("ComperLevelCompleteContainer(Clone)"));
 		Assert.Equal(5, Count("SELECT SUM(nCorrectCount) FROM tCountyard WHERE nQuizTypeId = 6 AND nLevelId = 1 AND nTotalCount = 1"));
 		Assert.Equal(5, MiniGameCountYardModel.getInstance().GetCountForCountyarde());
+	}
+
+	[Fact]
+	public void CountYardLevelNineAfterTheOthersClearsTheWorld ()
+	{
+		Open("Zone1", "MiniGame_CountYard", 9);
+		for (int l = 1; l <= 8; l++) DataBaseModel.getInstance().setCompletedlevel(l, 6, 1);
+		for (int q = 1; q <= 5; q++) Run("tap " + Box(Asked()));
+		Run("wait 4");
+		Assert.Equal("world_cleared", Active("LevelCleared").GetComponent<UISprite>().spriteName);
+
+		// Page 1 of the carousel is world 6.
+		Run("tap LevelCompleteButton", "wait 1", "key Escape", "wait 0.5");
+		Assert.Equal(1f, Slider("ProgressBar1"));
+		Assert.Equal("5 Numbers found", LabelText("SavedCount1"));
 	}
 
 	[Fact]
