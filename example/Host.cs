@@ -7,12 +7,13 @@ using UnityEngine;
 
 public static class Host
 {
-	/// <summary>Registers the scenes and prefabs, then loads the title screen and runs its first frames.</summary>
-	public static void Start ()
+	/// <summary>Registers the scenes and prefabs, then loads the named scene (the title screen when none is
+	/// named) and runs its first frames.</summary>
+	public static void Start (string scene = "SplashScreen")
 	{
 		Engine.Reset();
 		Scenes.RegisterAll();
-		Engine.LoadLevelNow("SplashScreen");
+		Engine.LoadLevelNow(scene);
 		Engine.Run(0.1f);
 	}
 

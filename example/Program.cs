@@ -1,5 +1,6 @@
-// The host: plays the part of the Unity player. It loads the first scene and reads typed commands
-// (tap, key, wait, look, drag, contact, alert) from standard input, one a line, until input ends.
+// The host: plays the part of the Unity player. It loads the first scene, or the one the first argument
+// names, and reads typed commands (tap, key, wait, look, drag, contact, alert) from standard input, one a
+// line, until input ends.
 using System;
 using UnityEngine;
 
@@ -7,7 +8,8 @@ public static class Program
 {
 	public static void Main (string[] args)
 	{
-		Host.Start();
+		if (args.Length > 0) Host.Start(args[0]);
+		else Host.Start();
 		string line;
 		while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
 		{

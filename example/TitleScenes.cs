@@ -72,8 +72,9 @@ public static partial class Scenes
 		m.m_ReStoreButton = TitleButton("RestoreButton", settings, "Restore purchases");
 		m.m_Donebutton = TitleButton("DoneButton", settings, "Done");
 		// The language button opens the popup that lists Localization's languages.
-		GameObject languages = Ui.Obj("LanguagePopup", settings, false);
+		GameObject languages = Ui.Button("LanguagePopup", settings, "", false);
 		Ui.Add<LanguageSelection>(languages);
+		languages.GetComponent<UIPopupList>().textLabel = languages.transform.Find("LanguagePopupLabel").GetComponent<UILabel>();
 		Ui.Add<UIButtonActivate>(TitleButton("LanguageButton", settings, "Language")).target = languages;
 		Localization localization = Ui.Add<Localization>("Localization", null);
 		localization.languages = new[] { Resources.Load<TextAsset>("English"), Resources.Load<TextAsset>("Spanish") };

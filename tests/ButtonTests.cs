@@ -5,20 +5,30 @@ using Xunit;
 public class ButtonTests : GameTest
 {
 	[Fact]
-	public void LanguagePopupListsTheLanguagesAndPickingOneSwitchesToIt ()
+	public void LanguagePopupListsTheLanguagesAndPickingOneSwitchesToItAndKeepsIt ()
 	{
 		StartGame();
 		Run("tap SettingsButton");
 		Assert.Null(Active("LanguagePopup"));
-		// The language button's UIButtonActivate opens the popup.
+		// The language button's UIButtonActivate opens the popup; a click on it opens its list.
 		Run("tap LanguageButton");
-		UIPopupList popup = Active("LanguagePopup").GetComponent<UIPopupList>();
-		Assert.Equal(new[] { "English", "Spanish" }, popup.items);
-		Assert.Equal("English", popup.selection);
+		Assert.Equal("English", LabelText("LanguagePopupLabel"));
+		Assert.Null(Active("English"));
+		Run("tap LanguagePopup");
+		Assert.Equal("Spanish", LabelText("Spanish"));
+		Assert.StartsWith("no active object", Run("tap French"));
 
-		popup.selection = "Spanish";
+		Run("tap Spanish");
+		Assert.Null(Active("English"));
+		Assert.Equal("Spanish", LabelText("LanguagePopupLabel"));
 		Assert.Equal("Spanish", Localization.instance.currentLanguage);
 		Assert.Equal("Jugar", Localization.instance.Get("Play"));
+
+		StartGame();
+		Run("tap SettingsButton", "tap LanguageButton");
+		Assert.Equal("Spanish", LabelText("LanguagePopupLabel"));
+		Run("tap LanguagePopup", "tap English");
+		Assert.Equal("English", Localization.instance.currentLanguage);
 	}
 
 	[Fact]

@@ -47,8 +47,7 @@ public class DatabaseTests : GameTest
 		Engine.Run(0.1f);
 		Assert.Equal(File.ReadAllBytes(Path.Combine(Application.streamingAssetsPath, "MathVsZombiesDB.db")), File.ReadAllBytes(saved));
 
-		Engine.LoadLevelNow("DatabaseSample");
-		Engine.Run(0.1f);
+		Host.Start("DatabaseSample");
 		Assert.Equal(2.9f, Database.GetCurrentSchemaVersion());
 		Assert.Equal(4 * 3 * 7 + 3 * 9, Database.GetReocrdCount("tLevelLock"));
 	}

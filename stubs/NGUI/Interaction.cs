@@ -2,7 +2,7 @@
 // OnClick the host sends into its delegate, button colour and image swaps on press and hover, the popup
 // list, the grid that lays out its children, the draggable panel and the centring on its nearest child,
 // the localization singleton, UICamera's focus flag and NGUITools.SetActive.
-// Not NGUI: nothing is drawn or touched; only the members the game's scripts use.
+// Not NGUI: nothing is drawn or touched; only the members the game's scripts and the host's scenes use.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -87,13 +87,17 @@ public class UIImageButton : MonoBehaviour
 	void OnPress (bool isPressed) { Show(isPressed ? pressedSprite : normalSprite); }
 }
 
-/// <summary>Setting a new selection sends functionName to eventReceiver with the picked item.</summary>
+/// <summary>Shows its selection on its label. A click opens the list, one tappable child per item, named
+/// and labelled after it; a tap on an item sets the selection, which sends functionName to eventReceiver
+/// with the picked item, and closes the list. A second click on the popup closes it too.</summary>
 public class UIPopupList : MonoBehaviour
 {
 	public List<string> items = new List<string>();
+	public UILabel textLabel;
 	public GameObject eventReceiver;
 	public string functionName = "OnSelectionChange";
 	string mSelected;
+	GameObject mChild;
 
 	public string selection
 	{
@@ -102,10 +106,28 @@ public class UIPopupList : MonoBehaviour
 		{
 			if (mSelected == value) return;
 			mSelected = value;
+			if (textLabel != null) textLabel.text = value;
 			if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
 				eventReceiver.SendMessage(functionName, mSelected, SendMessageOptions.DontRequireReceiver);
 		}
 	}
+
+	void OnClick ()
+	{
+		if (mChild != null) { Close(); return; }
+		mChild = new GameObject("Drop-down List");
+		mChild.transform.parent = transform;
+		foreach (string item in items)
+		{
+			GameObject go = new GameObject(item);
+			go.transform.parent = mChild.transform;
+			go.AddComponent<BoxCollider>();
+			go.AddComponent<UILabel>().text = item;
+			UIEventListener.Get(go).onClick = (picked) => { selection = picked.name; Close(); };
+		}
+	}
+
+	void Close () { Destroy(mChild); mChild = null; }
 }
 
 public class UICamera : MonoBehaviour
