@@ -71,6 +71,7 @@ public static partial class Scenes
 		Ui.Set(m, "m_BackButton", Ui.Button("BackButton", root, "Back"));
 		Ui.Set(m, "m_lblStandardTitle", Ui.Label("StandardTitle", root));
 		if (!(m is StandardGradeDescmanager)) Ui.Set(m, "m_lblDescription", Ui.Label("StandardDescription", root));
+		if (!questions) OnTapSend(Ui.Button("MoreInfoButton", root, "?"), m, "OpenReportPopUp");
 		Ui.Set(m, "m_Cartoonist_kooky1", Resources.Load("Fonts/Cartoonist_kooky1", typeof(UIFont)));
 		GameObject panel = Ui.Obj("RowPanel", root);
 		Ui.Add<UIDraggablePanel>(panel);

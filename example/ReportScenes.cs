@@ -41,7 +41,9 @@ public static partial class Scenes
 		Ui.Sprite("Filler_Bg", row).fillAmount = 0f;
 		Ui.Label("PercentCorrect", row);
 		Ui.Sprite("Arrow", row).gameObject.SetActive(false);
-		Ui.Sprite("TickMark", row, "EllipseWhite").transform.localScale = new Vector3(40, 40, 1);
+		GameObject tick = Ui.Sprite("TickMark", row, "EllipseWhite").gameObject;
+		tick.transform.localScale = new Vector3(40, 40, 1);
+		tick.SetActive(false);
 		Ui.Label("OutOf", row).gameObject.SetActive(false);
 		return row;
 	}

@@ -78,7 +78,10 @@ public class GradeReportTests : GameTest
 		Assert.True(Child("WorldRow_100_00", "Arrow").gameObject.activeSelf);
 		Assert.Equal("K.OA", Text("WorldRow_085_01", "WorldTitle"));
 		Assert.Equal("15%", Text("WorldRow_085_01", "PercentCorrect"));
-		Do("key Escape", "wait 0.1");
+		// The "?" button opens the report alert over the list.
+		Do("tap MoreInfoButton");
+		Assert.NotNull(Active("ReportAlertContainer(Clone)"));
+		Do("tap DoneButton", "key Escape", "wait 0.1");
 		Assert.Equal("StandardGradeScene", Application.loadedLevelName);
 	}
 
@@ -94,7 +97,9 @@ public class GradeReportTests : GameTest
 		Assert.Equal("Operations and Algebraic Thinking", LabelText("StandardDescription"));
 		Assert.Equal("K.OA.2", Text("WorldRow_085_00", "WorldTitle"));
 		Assert.Equal("15%", Text("WorldRow_085_00", "PercentCorrect"));
-		Do("tap BackButton", "wait 0.1");
+		Do("tap MoreInfoButton");
+		Assert.NotNull(Active("ReportAlertContainer(Clone)"));
+		Do("tap DoneButton", "tap BackButton", "wait 0.1");
 		Assert.Equal("StandardDescScene", Application.loadedLevelName);
 	}
 

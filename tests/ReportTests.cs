@@ -92,6 +92,7 @@ public class ReportTests : GameTest
 		Assert.Equal("10%", Child("World_Row_090_ADD1", "PercentCorrect"));
 		Assert.Equal("Add 2", Child("World_Row_100_ADD2", "WorldTitle"));
 		Assert.True(Active("World_Row_100_ADD2").transform.FindChild("Arrow").gameObject.activeSelf);
+		Assert.False(Active("World_Row_100_ADD2").transform.FindChild("TickMark").gameObject.activeSelf);
 
 		Run("tap MoreInfoButton");
 		Assert.NotNull(Active("ReportAlertContainer(Clone)"));
