@@ -19,11 +19,6 @@ public class SoundManager : MonoBehaviour {
 		NUMBER_CHASE_FALL_SOUND,
 	};
 
-	/// <summary>
-	/// The effect played last; null until one has played.
-	/// </summary>
-	public PLAY_LIST? lastPlayed = null;
-
 	private AudioSource audioSource;
 
 	public void PlayAudio(PLAY_LIST item)
@@ -41,6 +36,5 @@ public class SoundManager : MonoBehaviour {
 		audioSource.loop = false;
 		audioSource.clip = clip;
 		audioSource.Play();
-		lastPlayed = item;
 	}
 }

@@ -7,21 +7,17 @@ public static class Etcetera
 	static Action<string> pending;
 	static string[] pendingButtons;
 
-	public static string LastAlertTitle { get; private set; }
 	public static string LastAlertMessage { get; private set; }
 	public static bool ProgressDialogOpen { get; private set; }
-	public static bool Pending { get { return pending != null; } }
 
 	public static void ShowAlert(string title, string message, string button)
 	{
-		LastAlertTitle = title;
 		LastAlertMessage = message;
 		Console.WriteLine("[alert] " + title + ": " + message + " [" + button + "]");
 	}
 
 	public static void ShowAlert(string title, string message, string positiveButton, string negativeButton, Action<string> onButtonClicked)
 	{
-		LastAlertTitle = title;
 		LastAlertMessage = message;
 		pending = onButtonClicked;
 		pendingButtons = new[] { positiveButton, negativeButton };
