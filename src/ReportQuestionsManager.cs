@@ -194,7 +194,7 @@ public class ReportQuestionsManager : MonoBehaviour
 
             if (percentScore > 0)
             {
-                rowInstance.name = "World_Row_0" + ( 100 - (int)percentScore ) + string.Empty + nCounter;
+                rowInstance.name = "World_Row_0" + ( 100 - (int)percentScore ) + "_" + nCounter;
                 if (percentScore >= 50)
                 {
                     tr_TickMark.GetComponent<UISprite>().spriteName = "EllipseGreen";

@@ -207,10 +207,10 @@ public class StandardQuestionsManager : MonoBehaviour {
 			currentBoxCollider.size = new Vector2( tr_GrayBar.transform.localScale.x, currentBoxCollider.size.y );
 			
 			if(fPercnt > 0){
-					// Names encode the missed percentage and index so UIGrid's sort by name puts
-					// worse scores first, e.g. 30% at row 2 gives "World_Row_0702"; unplayed rows
-					// share "World_Row_100" plus the index.
-					Lvl_Row_Object.name = "World_Row_0" + (100-(int)fPercnt) +"" + i;
+					// Names encode the missed percentage, three digits wide, and the index so UIGrid's
+					// sort by name puts fewer missed first, e.g. 30% at row 2 gives "World_Row_070_2";
+					// unplayed rows share "World_Row_100" plus the index.
+					Lvl_Row_Object.name = "World_Row_" + (100-(int)fPercnt).ToString("000") + "_" + i;
 			}else{
 				// The index suffix keeps names unique, which matters because they are also the
 				// keys of the replay dictionaries and Add throws on a duplicate.

@@ -128,6 +128,19 @@ public class GradeReportTests : GameTest
 	}
 
 	[Fact]
+	public void QuestionRowsStayApartWhenTheirScoreAndIndexDigitsRunTogether ()
+	{
+		StartGame();
+		List<DataRow> k = KOA2();
+		// Row 0 right 1 of 11 (91 missed) and row 10 right 11 of 12 (9 missed) once both made "World_Row_0910".
+		Answer(k[0], Enumerable.Range(0, 11).Select(i => i == 0).ToArray());
+		Answer(k[10], Enumerable.Range(0, 12).Select(i => i > 0).ToArray());
+		OpenGrades();
+		Do("tap 0k_Standar_Button", "wait 0.1", "tap WorldRow_098_01", "wait 0.1", "tap WorldRow_098_00", "wait 0.1");
+		Assert.Equal(80, Rows().Count);
+	}
+
+	[Fact]
 	public void ReplayPlaysTheMissedQuestionsOfTheSubStandard ()
 	{
 		StartGame();

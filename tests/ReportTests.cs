@@ -149,6 +149,21 @@ public class ReportTests : GameTest
 	}
 
 	[Fact]
+	public void QuestionRowsStayApartWhenTheirScoreAndIndexDigitsRunTogether ()
+	{
+		OpenReports();
+		// Row 0 right 1 of 11 (91 missed) and row 10 right 11 of 12 (9 missed) once both made "World_Row_0910".
+		QusLevel first = AddLevel1()[0], eleventh = QuestionGenerator.getInstance().getQuestionsFor(1, 1, 2)[0];
+		for (int i = 0; i < 11; i++) { Answer(first, i == 0); Answer(eleventh, i > 0); }
+		Answer(eleventh, true);
+		Answer(AddLevel1()[1], true);
+		Run("tap ByOperatorButton", "wait 0.2", "tap 0Add_Button", "wait 0.2", "tap World_Row_090_ADD1", "wait 0.2");
+		Assert.Equal(30, Active("ReportGrid").transform.childCount);
+		Run("tap RePlayButton", "wait 0.5");
+		Assert.Equal("inGameScene", Application.loadedLevelName);
+	}
+
+	[Fact]
 	public void ComparisonQuestionsShowTheirParsedOperandsAndReplayInCompareCard ()
 	{
 		OpenReports();
