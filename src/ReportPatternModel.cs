@@ -71,9 +71,8 @@ public class ReportPatternModel
     {
 
         Util.Log ("patternId -----> : " + patternId);
-        // Turns the pattern into a LIKE substring match. A pattern id contained in a longer one
-        // also matches that one's rows, e.g. P1 also matches P12.
-        patternId = "'%"+ escapeSql(patternId) +"%'";
+        // Turns the pattern into a LIKE match on the whole id, so P1 does not match P12's rows.
+        patternId = "'"+ escapeSql(patternId) +"'";
         List<int> result = new List<int>();
 
         // Correct counts distinct question ids with status 1, so repeated correct answers count

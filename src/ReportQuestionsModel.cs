@@ -24,14 +24,14 @@ public class ReportQuestionsModel
     }
 
     /// <summary>
-    /// Lists the questions of one world whose pattern contains patternId, each with its answer
+    /// Lists the questions of one world whose pattern is patternId, each with its answer
     /// tallies. worldId picks the table (up to 4 tQuestions, above that tCompareCard) and also
     /// filters nQuizTypeId.
     /// </summary>
     public List<ReportQuestion> getReportQuestionsListForWorldAndPattersType(int worldId , string patternId)
     {
 
-        patternId = "'%"+ escapeSql(patternId) +"%'";
+        patternId = "'"+ escapeSql(patternId) +"'";
 
         List<ReportQuestion> arrRaw = new List<ReportQuestion>();
         // The left join keeps questions never answered. Their tallies come back null and the case

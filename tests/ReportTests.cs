@@ -243,9 +243,12 @@ public class ReportTests : GameTest
 		StartGame();
 		Assert.All(ReportQuestionsModel.getInstance().getReportQuestionsListForWorldAndPattersType(1, "ADD1"), r => Assert.Equal(1, r.nQuizTypeId));
 		Assert.Equal(30, ReportQuestionsModel.getInstance().getReportQuestionsListForWorldAndPattersType(1, "ADD1").Count);
-		// LIKE ignores case and matches inside longer ids; the world still filters.
+		// LIKE ignores case but takes whole ids only, so a tenth pattern's question stays out of ADD1's list and total; the world still filters.
 		Assert.Equal(30, ReportQuestionsModel.getInstance().getReportQuestionsListForWorldAndPattersType(1, "add1").Count);
-		Assert.Equal(279, ReportQuestionsModel.getInstance().getReportQuestionsListForWorldAndPattersType(1, "ADD").Count);
+		Assert.Empty(ReportQuestionsModel.getInstance().getReportQuestionsListForWorldAndPattersType(1, "ADD"));
+		Database.ExecuteNonQuery("INSERT INTO tQuestions VALUES (9001, 1, 1, 1, 10, 1, 'K.OA.2', 'ADD10')");
+		Assert.Equal(30, ReportQuestionsModel.getInstance().getReportQuestionsListForWorldAndPattersType(1, "ADD1").Count);
+		Assert.Equal(30, ReportPatternModel.getInstance().getQuizLevelFor(1).Single(p => p.patternId == "ADD1").totalCount);
 		Assert.Empty(ReportQuestionsModel.getInstance().getReportQuestionsListForWorldAndPattersType(2, "ADD1"));
 		Assert.Empty(ReportQuestionsModel.getInstance().getReportQuestionsListForWorldAndPattersType(1, "it's"));
 	}
