@@ -55,7 +55,7 @@ public class ReportOperatorManager : MonoBehaviour
 	{
 		if (Input.GetKeyDown(KeyCode.Escape))
 		{
-			BackButtonTapped(new GameObject());
+			BackButtonTapped(null);
 			return;
 		}
 					

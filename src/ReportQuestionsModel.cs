@@ -103,10 +103,12 @@ public class ReportQuestionsModel
                 }
                 else if (str3Split.Length > 1) {
 
+                    bool isFirstTerm = true;
                     foreach (var split in str3Split) {
 
-                        if (Obj.nOperand1 == 0) {
+                        if (isFirstTerm) {
                             Obj.nOperand1 = int.Parse(split);
+                            isFirstTerm = false;
                         }
                         else {
                             Obj.nOperand1 -= int.Parse(split);

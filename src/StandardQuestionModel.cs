@@ -100,10 +100,12 @@ public class StandardQuestionModel
                 }
                 else if (str3Split.Length > 1) {
                     
+                    bool isFirstTerm = true;
                     foreach (var split in str3Split) {
                         
-                        if (Obj.operand1 == 0) {
+                        if (isFirstTerm) {
                             Obj.operand1 = int.Parse(split);
+                            isFirstTerm = false;
                         }
                         else {
                             Obj.operand1 -= int.Parse(split);

@@ -146,9 +146,9 @@ public class SubStandardDescManager : MonoBehaviour
 				if (index + 1 > 9) {
 					// The zero pad is chosen from index + 1 while the index printed is
 					// iNumberOfRow, so pads agree only while both count from the same start.
-					oneRow.name = "WorldRow_0" + (100 - (int)progress) + "_" + iNumberOfRow;
+					oneRow.name = "WorldRow_" + (100 - (int)progress).ToString("000") + "_" + iNumberOfRow;
 				} else {
-					oneRow.name = "WorldRow_0" + (100 - (int)progress) + "_0" + iNumberOfRow;
+					oneRow.name = "WorldRow_" + (100 - (int)progress).ToString("000") + "_0" + iNumberOfRow;
 				}
 			} else {
 				// No progress, or a NaN or infinite progress, takes the key 100, the last place in
