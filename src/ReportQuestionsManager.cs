@@ -114,7 +114,7 @@ public class ReportQuestionsManager : MonoBehaviour
     {
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-            BackButtonTapped(new GameObject());
+            BackButtonTapped(null);
         }
     }
 

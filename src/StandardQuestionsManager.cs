@@ -124,7 +124,7 @@ public class StandardQuestionsManager : MonoBehaviour {
 		
 		if (Input.GetKeyDown(KeyCode.Escape))
 		{
-			BackButtonTapped(new GameObject());
+			BackButtonTapped(null);
 		}
 	}
 	
@@ -290,7 +290,7 @@ public class StandardQuestionsManager : MonoBehaviour {
 			
 			tr_Filler_Bar.gameObject.SetActive(false);
 					
-			if(fPercnt > 0 && fPercnt <= 100 ){
+			if(itotalQue != 0 && fPercnt <= 100 ){
 					
 					string outFrom = string.Format("{0} / {1}", iQuesCorrected, itotalQue);
 					lbl_OutOf.gameObject.SetActive(true);

@@ -80,7 +80,7 @@ public class SubStandardDescManager : MonoBehaviour
 	{
 		if (Input.GetKeyDown(KeyCode.Escape))
 		{
-			BackButtonTapped(new GameObject());
+			BackButtonTapped(null);
 			return;
 		}
 	}

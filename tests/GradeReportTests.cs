@@ -122,7 +122,8 @@ public class GradeReportTests : GameTest
 		Assert.Equal("1 + 1 = 2", all.FindChild("WorldTitle").GetComponent<UILabel>().text);
 		Assert.StartsWith("World_Row_050", half.name);
 		Assert.Equal("EllipseGreen", half.FindChild("TickMark").GetComponent<UISprite>().spriteName);
-		Assert.Equal(78, Rows().Count(r => r.name.StartsWith("World_Row_100") && r.FindChild("TickMark").GetComponent<UISprite>().spriteName == "EllipseWhite"));
+		Assert.Equal("EllipseRed", RowOutOf("0 / 1").FindChild("TickMark").GetComponent<UISprite>().spriteName);
+		Assert.Equal(77, Rows().Count(r => r.name.StartsWith("World_Row_100") && r.FindChild("TickMark").GetComponent<UISprite>().spriteName == "EllipseWhite"));
 		Do("tap BackButton", "wait 0.1");
 		Assert.Equal("SubStandardDescScene", Application.loadedLevelName);
 	}
