@@ -42,6 +42,7 @@ public class InGameManager : MonoBehaviour
 	private Loop_BG_Sound_Manager loop_BG_Sound_Manager;
 	
 	private float diff;	
+	private float fLevelInfoPopupY;
 	
 	void Start()
 	{
@@ -53,6 +54,7 @@ public class InGameManager : MonoBehaviour
 		// Width-to-height ratio above 4:3. For example, 16:9 gives 1.778 − 1.333 ≈ 0.444, and 4:3
 		// gives 0. Background width and waypoint x both scale by diff × 0.7 (≈ 0.311 for 16:9).
 		diff 				= currentRatio - targetRatio;
+		fLevelInfoPopupY	= m_LevelInfoPopup.transform.localPosition.y;
 		
 		// Clears listeners left from an earlier scene before registering, so RE_START_GAME calls
 		// resetLevel only once.
@@ -758,9 +760,9 @@ public class InGameManager : MonoBehaviour
 	
 	
 	IEnumerator showCurrLevelInfoPopup() {
-		// Moves the popup up by 110 × diff to suit wider screens. This runs before the 1 s wait
-		// and again on each call.
-		m_LevelInfoPopup.transform.localPosition = new Vector3(m_LevelInfoPopup.transform.localPosition.x, m_LevelInfoPopup.transform.localPosition.y + (110f * diff), m_LevelInfoPopup.transform.localPosition.z);
+		// Places the popup 110 × diff above its starting height to suit wider screens. This runs
+		// before the 1 s wait.
+		m_LevelInfoPopup.transform.localPosition = new Vector3(m_LevelInfoPopup.transform.localPosition.x, fLevelInfoPopupY + (110f * diff), m_LevelInfoPopup.transform.localPosition.z);
 		
 		yield return new WaitForSeconds(1f);
 		

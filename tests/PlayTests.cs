@@ -253,6 +253,7 @@ public class PlayTests : GameTest
 	public void LevelLostToHealthStoresNoUnlockAndRetries ()
 	{
 		EnterPastTutorial(1, 1);
+		float popupY = GameObject.Find("LevelInfoPopup").transform.localPosition.y;
 		for (int i = 0; i < 200 && Active("LevelCleared") == null; i++) { CloseHelp(); Run("wait 0.5"); }
 		Assert.Equal("level_failed", SpriteName("LevelCleared"));
 		Assert.Null(Active("NextButton"));
@@ -261,6 +262,8 @@ public class PlayTests : GameTest
 		Run("tap RetryButton", "wait 1");
 		Assert.Null(Active("LevelCleared"));
 		Assert.Equal(1f, Slider("HealthBar"));
+		// The level title keeps its place on a wide screen when the level restarts.
+		Assert.Equal(popupY, GameObject.Find("LevelInfoPopup").transform.localPosition.y);
 		Assert.NotNull(WaitForTarget());
 		for (int i = 0; i < 200 && Active("LevelCleared") == null; i++) { CloseHelp(); Run("wait 0.5"); }
 		Run("tap LevelsButton", "wait 1");
