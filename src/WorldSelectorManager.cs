@@ -274,6 +274,7 @@ public class WorldSelectorManager : MonoBehaviour {
 			soundManager.PlayAudio(SoundManager.PLAY_LIST.BOTTON_SOUND);
 			// These buttons must be named with their page number, "1" to "7".
 			m_iCurrentWorldIndex = int.Parse(go.name);
+			Settings.get().worldIndexId = m_iCurrentWorldIndex;
 			UpdateGridPageControl();
 			ScrollMapToCurrentIndex();
 		}

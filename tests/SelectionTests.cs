@@ -87,6 +87,7 @@ public class SelectionTests : GameTest
 
 		Run("tap 7");
 		Assert.Equal("7_on", Active("PageOn").GetComponent<UISprite>().spriteName);
+		Assert.Equal(7, Settings.get().worldIndexId);
 		Assert.Null(Active("RightArrow"));
 		Assert.NotNull(Active("LeftArrow"));
 		Assert.Equal("Zone7", Active("Grid").GetComponent<UICenterOnChild>().centeredObject.name);
