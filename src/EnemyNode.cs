@@ -90,7 +90,7 @@ public class EnemyNode : MonoBehaviour
 	{
 		// The index stays incremented even when null is returned.
 		curWayPoint++;
-		if ( curWayPoint >= DataModel.getModel().wayPointsPath1.Count ) {
+		if ( curWayPoint >= ( pathIdentifier == 2 ? DataModel.getModel().wayPointsPath2 : DataModel.getModel().wayPointsPath1 ).Count ) {
 			return null;
 		} 
 		return getCurrentWayPoint();

@@ -196,6 +196,20 @@ public class PlayTests : GameTest
 	}
 
 	[Fact]
+	public void ARightPathZombieWalksToTheEndOfItsOwnPath ()
+	{
+		DataModel model = DataModel.getModel();
+		model.clearAllData();
+		for (int i = 0; i < 6; i++) model.wayPointsPath1.Add(new WayPoint());
+		for (int i = 0; i < 8; i++) model.wayPointsPath2.Add(new WayPoint());
+		EnemyNode node = new GameObject("Walker").AddComponent<EnemyNode>();
+		node.pathIdentifier = 2;
+		for (int i = 1; i < 8; i++) Assert.Same(model.wayPointsPath2[i], node.getNextWayPoint());
+		Assert.Null(node.getNextWayPoint());
+		model.clearAllData();
+	}
+
+	[Fact]
 	public void PauseDirectionChoiceAndTutorialAreKept ()
 	{
 		Enter(1, 1);
