@@ -1157,6 +1157,7 @@ public class HudManager : MonoBehaviour {
 	/// </summary>
 	IEnumerator generatingAddQusForBoss(GameObject goBoss, int index)
 	{
+		int iQusIndex = goBoss.GetComponent<EnemyNode>().iremaningQus - 4;
 		yield return new WaitForSeconds(1.3f);
 
 		EnemyNode nodeBoss = goBoss.GetComponent<EnemyNode>();
@@ -1199,7 +1200,7 @@ public class HudManager : MonoBehaviour {
 		}
 		
 		//add new question
-		Question question = QuestionGenerator.getInstance().getQuestionAtIndex(nodeBoss.iremaningQus - 4);
+		Question question = QuestionGenerator.getInstance().getQuestionAtIndex(iQusIndex);
 		nodeBoss.arrCorrectAnswer[index] = question.CorrectAnswer;
 		
 		float health = getHealth();

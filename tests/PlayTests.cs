@@ -182,6 +182,8 @@ public class PlayTests : GameTest
 			Shoot(boss.arrCorrectAnswer[slot]);
 			Assert.Equal(8 - hit, boss.iremaningQus);
 			Assert.Equal(Math.Min(1f, 0.25f * (8 - hit)), life.sliderValue, 3);
+			// The second answer comes before the first slot is refilled.
+			if (hit == 1) continue;
 			Run("wait 1");
 			Assert.Equal(hit <= 4, boss.arrCorrectAnswer[slot] != -1);
 		}
