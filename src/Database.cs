@@ -167,8 +167,10 @@ public static class Database
 
     public static TResult ExecuteReader<TResult>(string sql, Func<DataTable, TResult> handler)
     {
-        SQLiteQuery cmd = GetCommand(sql);
-        return ExecuteReader<TResult>(cmd, handler);
+        using (SQLiteQuery cmd = GetCommand(sql))
+        {
+            return ExecuteReader<TResult>(cmd, handler);
+        }
     }
 
     public static DataTable ExecuteReader(string sql)
@@ -204,7 +206,8 @@ public static class Database
 
     public static bool CreateSettingsTable()
     {
-        return ExecuteNonQuery(DB_SETTINGS_CREATE_SQL) != 0;
+        ExecuteNonQuery(DB_SETTINGS_CREATE_SQL);
+        return IsSettingsTablePresent();
     }
 
     public static string GetSettingsValue(string key)
