@@ -262,9 +262,9 @@ public class HudManager : MonoBehaviour {
 				btnName = string.Empty+9;
 			}
 			
-			// The key is read before this guard, so a key pressed while a shot is being resolved
-			// is dropped, not queued.
-			if(isWaitForNumberTap == true)
+			// The key is read before this guard, so a key pressed while a shot is being resolved,
+			// while paused or after game over is dropped, not queued.
+			if(isWaitForNumberTap == true || isPauseScreen == true || InGameManager_Script.isGameOver == true)
 			{
 				return;
 			}
@@ -505,7 +505,7 @@ public class HudManager : MonoBehaviour {
 				
 				m_LeftHand.transform.parent.transform.localScale = new Vector3(fScaleDiffOne[iWayPoint],fScaleDiffOne[iWayPoint], 1);
 				
-				StartCoroutine(handBackAnimation(false));
+				StartCoroutine(handBackAnimation(true));
 				
 			}
 			else if(iPathIdentifier == 2)
@@ -518,7 +518,7 @@ public class HudManager : MonoBehaviour {
 				
 				m_RightHand.transform.parent.transform.localScale = new Vector3(fScaleDiffOne[iWayPoint],fScaleDiffOne[iWayPoint], 1);
 				
-				StartCoroutine(handBackAnimation(true));
+				StartCoroutine(handBackAnimation(false));
 			}
 		}
 		// Both hands always ease back to unit scale. The 0.7 second wait plus 0.2 delay lets the
@@ -560,8 +560,7 @@ public class HudManager : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// The flag is the side to animate, but callers pass it reversed. Path 1 (left hand) passes
-	/// false and so moves the right hand, while path 2 passes true.
+	/// The flag is the side to animate: path 1 (left hand) passes true, path 2 false.
 	/// </summary>
 	IEnumerator handBackAnimation(bool isLeftHand)
 	{
