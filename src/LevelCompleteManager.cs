@@ -99,6 +99,10 @@ public class LevelCompleteManager : MonoBehaviour
 	}
 
 	private void GotoReportSceneScreenButtonTap(GameObject go){
+		if (isTouchEnable == false) {
+			return;
+		}
+		isTouchEnable = false;
 		soundManager.PlayAudio (SoundManager.PLAY_LIST.BOTTON_SOUND);
 		// Goes back to whichever scene name was stored before play started.
 		string reportSceneName = LocalStorage.Instance.GetString("PLAY_GAME_FROM_REPORT_SCENE_NAME");
