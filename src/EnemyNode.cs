@@ -266,9 +266,6 @@ public class EnemyNode : MonoBehaviour
 					
 					qusSprite.setQuestionText(q);
 					arrQuestionType.Add(bonusType);
-					// Cleared after the first question is stored. Only the first question of a
-					// boss records the bonus in arrQuestionType, and every later one records 0.
-					bonusType = 0;
 					arrCorrectAnswer.Add( q.CorrectAnswer );
 					
 					arrQuestionSprite.Add( qusSprite );
@@ -286,6 +283,9 @@ public class EnemyNode : MonoBehaviour
 					{
 						ansSprite.spriteWithFile("_question_bg-hd");
 					}
+					// Cleared after the first question is stored. Only the first question of a
+					// boss records the bonus in arrQuestionType, and every later one records 0.
+					bonusType = 0;
 					
 					
 					if( q.OperationType == 4 )
