@@ -90,7 +90,7 @@ public class EnemyNode : MonoBehaviour
 	{
 		// The index stays incremented even when null is returned.
 		curWayPoint++;
-		if ( curWayPoint >= DataModel.getModel().wayPointsPath1.Count ) {
+		if ( curWayPoint >= ( pathIdentifier == 2 ? DataModel.getModel().wayPointsPath2 : DataModel.getModel().wayPointsPath1 ).Count ) {
 			return null;
 		} 
 		return getCurrentWayPoint();
@@ -266,9 +266,6 @@ public class EnemyNode : MonoBehaviour
 					
 					qusSprite.setQuestionText(q);
 					arrQuestionType.Add(bonusType);
-					// Cleared after the first question is stored. Only the first question of a
-					// boss records the bonus in arrQuestionType, and every later one records 0.
-					bonusType = 0;
 					arrCorrectAnswer.Add( q.CorrectAnswer );
 					
 					arrQuestionSprite.Add( qusSprite );
@@ -286,6 +283,9 @@ public class EnemyNode : MonoBehaviour
 					{
 						ansSprite.spriteWithFile("_question_bg-hd");
 					}
+					// Cleared after the first question is stored. Only the first question of a
+					// boss records the bonus in arrQuestionType, and every later one records 0.
+					bonusType = 0;
 					
 					
 					if( q.OperationType == 4 )

@@ -182,6 +182,8 @@ public class PlayTests : GameTest
 			Shoot(boss.arrCorrectAnswer[slot]);
 			Assert.Equal(8 - hit, boss.iremaningQus);
 			Assert.Equal(Math.Min(1f, 0.25f * (8 - hit)), life.sliderValue, 3);
+			// The second answer comes before the first slot is refilled.
+			if (hit == 1) continue;
 			Run("wait 1");
 			Assert.Equal(hit <= 4, boss.arrCorrectAnswer[slot] != -1);
 		}
@@ -193,6 +195,20 @@ public class PlayTests : GameTest
 		Run("tap NextButton", "wait 1");
 		Assert.Equal("LevelScene", Application.loadedLevelName);
 		Assert.Equal(2, Settings.get().difficultyId);
+	}
+
+	[Fact]
+	public void ARightPathZombieWalksToTheEndOfItsOwnPath ()
+	{
+		DataModel model = DataModel.getModel();
+		model.clearAllData();
+		for (int i = 0; i < 6; i++) model.wayPointsPath1.Add(new WayPoint());
+		for (int i = 0; i < 8; i++) model.wayPointsPath2.Add(new WayPoint());
+		EnemyNode node = new GameObject("Walker").AddComponent<EnemyNode>();
+		node.pathIdentifier = 2;
+		for (int i = 1; i < 8; i++) Assert.Same(model.wayPointsPath2[i], node.getNextWayPoint());
+		Assert.Null(node.getNextWayPoint());
+		model.clearAllData();
 	}
 
 	[Fact]
@@ -253,6 +269,7 @@ public class PlayTests : GameTest
 	public void LevelLostToHealthStoresNoUnlockAndRetries ()
 	{
 		EnterPastTutorial(1, 1);
+		float popupY = GameObject.Find("LevelInfoPopup").transform.localPosition.y;
 		for (int i = 0; i < 200 && Active("LevelCleared") == null; i++) { CloseHelp(); Run("wait 0.5"); }
 		Assert.Equal("level_failed", SpriteName("LevelCleared"));
 		Assert.Null(Active("NextButton"));
@@ -261,6 +278,8 @@ public class PlayTests : GameTest
 		Run("tap RetryButton", "wait 1");
 		Assert.Null(Active("LevelCleared"));
 		Assert.Equal(1f, Slider("HealthBar"));
+		// The level title keeps its place on a wide screen when the level restarts.
+		Assert.Equal(popupY, GameObject.Find("LevelInfoPopup").transform.localPosition.y);
 		Assert.NotNull(WaitForTarget());
 		for (int i = 0; i < 200 && Active("LevelCleared") == null; i++) { CloseHelp(); Run("wait 0.5"); }
 		Run("tap LevelsButton", "wait 1");
