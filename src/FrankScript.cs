@@ -214,9 +214,10 @@ public class FrankScript : MonoBehaviour {
 			spriteAnimation.loop = true;
 			frankAniType = FrankAniType.EatAnim;
 			// After 1.5 s of eating, 9 frames at 6 fps, he goes back to Idle, which makes him able
-			// to eat gifts again.
+			// to eat gifts again, unless a run, fall or death has taken over meanwhile.
 			yield return new WaitForSeconds(1.5f);
-			StartCoroutine(setFrankAnimation(0, FrankAniType.Idle));
+			if (frankAniType == FrankAniType.EatAnim)
+				StartCoroutine(setFrankAnimation(0, FrankAniType.Idle));
 			break;
 		}
 	}

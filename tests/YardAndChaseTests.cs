@@ -156,6 +156,21 @@ public class YardAndChaseTests : GameTest
 	}
 
 	[Fact]
+	public void NumberChaseAMoveRightAfterEatingKeepsRunning ()
+	{
+		Open("Zone5", "MiniGame_NumberChase");
+		Run("contact Frank 1RowContainer", "wait 0.5");
+		int c = GiftColumns(1)[0];
+		Move(c - 1);
+		// As soon as the count can be given again he runs back off the first tile; the meal's end
+		// no longer turns the run into standing still.
+		Run("contact Frank 1RowContainer/Box" + c.ToString("00") + "/Gift", "wait 1");
+		for (int i = 0; i < c; i++) Run("tap MinusButton");
+		Run("tap GoButton", "wait 0.7");
+		Assert.Equal("Run0001", Frank.GetComponent<UISprite>().spriteName);
+	}
+
+	[Fact]
 	public void NumberChaseCountsFollowTheLevelAndAWrongCountOrTheBottomCostsALife ()
 	{
 		Open("Zone5", "MiniGame_NumberChase", 2);
