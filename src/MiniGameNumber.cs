@@ -32,8 +32,7 @@ public class MiniGameNumberModel{
 		public List<MiniGameNumber> getQuestionsForWorldId(int worldId){
 			// SELECT * relies on the table's physical column order matching the indexes in
 			// convertQuestion.
-			string query = "SELECT * FROM tNumberChase";
-			return Database.ExecuteReader<List<MiniGameNumber>> (query, (DataTable reader) => { return convertQuestion(reader); });	
+			return Database.GetRecordBy<List<MiniGameNumber>> ("tNumberChase", "nQuizTypeId", "" + worldId, (DataTable reader) => { return convertQuestion(reader); });	
 		}
 		
 		public List<MiniGameNumber> convertQuestion(DataTable reader){
