@@ -493,14 +493,15 @@ public class MiniGame_NumberChase : MonoBehaviour
 		
 		// A row with no gifts left is cleared: its collider is turned off so Frank can drop, and
 		// he climbs down to the next row. Past the last row no ladder is added and input is simply
-		// re-enabled.
+		// re-enabled. Off the tiles (column 0, after a wrong count) input waits for the respawn,
+		// or stays off for the results screen after the last life.
 		if(!isGiftActivedInRow() && iFrankRowPosIndex <= MaxBlocksRow)
 		{
 			SetDeActiveBoxColliderForRowId(iFrankRowPosIndex);
 			iFrankRowPosIndex ++;
 			AddLadder();
 
-		}else
+		}else if(iFrankColumnPosIndex > 0)
 			StartCoroutine(setTouchEnable(0,true));
 	}
 	#endregion setbox

@@ -174,6 +174,7 @@ public class YardAndChaseTests : GameTest
 	public void NumberChaseCountsFollowTheLevelAndAWrongCountOrTheBottomCostsALife ()
 	{
 		Open("Zone5", "MiniGame_NumberChase", 2);
+		Assert.Empty(MiniGameNumberModel.getInstance().getQuestionsForWorldId(6));
 		Assert.Equal(new[] { "2", "-2", "+2" }, new[] { LabelText("CurrentPosition"), LabelText("MinValue"), LabelText("MaxValue") });
 		Assert.Equal("20", Active("1RowContainer/Box10/TileNumber").GetComponent<UILabel>().text);
 		Run("contact Frank 1RowContainer", "wait 0.5", "tap PlusButton", "tap PlusButton", "tap MinusButton");
@@ -188,7 +189,8 @@ public class YardAndChaseTests : GameTest
 		Assert.Equal(FrankScript.FrankAniType.Falling, Frank.GetComponent<FrankScript>().frankAniType);
 		Run("contact Frank BottomBase", "wait 0.2");
 		Assert.Equal("Dead0001", Frank.GetComponent<UISprite>().spriteName);
-		Run("wait 1");
+		// Until he is back, a further count is no answer.
+		Run("wait 1", "tap MinusButton", "tap GoButton");
 		Assert.True(Active("Lives3").GetComponent<UISprite>().alpha < 0.1f);
 		Assert.Equal(new[] { 1, 0 }, new[] { Count("SELECT nTotalCount FROM tNumberChase WHERE nLevelId = 2"), Count("SELECT nCorrectCount FROM tNumberChase WHERE nLevelId = 2") });
 		// He comes back at the start of the same row.
