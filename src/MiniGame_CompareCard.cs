@@ -693,9 +693,9 @@ public class MiniGame_CompareCard : MonoBehaviour
 		// s with isDead true.
 		if(iRemaningLives <= 0)
 		{
-			// The results screen freezes time, so re-enabling touch here lets no answer through
-			// before the next reset.
-			isTouchEnable=true;
+			// Touch stays off until the next reset, so no answer gets in before the results screen
+			// shows.
+			isTouchEnable=false;
 			Util.Log(" fCorrectCount : "+fCorrectCount);
 			StartCoroutine(showGameOverScreen(0.5f,true,this.transform));
 			

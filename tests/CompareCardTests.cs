@@ -28,13 +28,14 @@ public class CompareCardTests : GameTest
 		return MiniGameCompareModel.getInstance().arrQusetion[index];
 	}
 
-	/// <summary>Taps the right operator for the cards shown, or a wrong one, and waits for the next cards.</summary>
-	void Answer (bool right)
+	/// <summary>Taps the right operator for the cards shown, or a wrong one (twice over when asked), and waits for the next cards.</summary>
+	void Answer (bool right, bool twice = false)
 	{
 		MiniGameCompare q = Current();
 		string[] buttons = { "GreaterThanButton", "EqualToButton", "LessThanButton" };
 		int correct = q.operand1 > q.operand2 ? 0 : q.operand1 == q.operand2 ? 1 : 2;
-		Assert.Equal("", Run("tap " + buttons[right ? correct : (correct + 1) % 3], "wait 6"));
+		string tap = "tap " + buttons[right ? correct : (correct + 1) % 3];
+		Assert.Equal("", Run(twice ? new[] { tap, tap, "wait 6" } : new[] { tap, "wait 6" }));
 	}
 
 	[Fact]
@@ -104,7 +105,9 @@ public class CompareCardTests : GameTest
 		Assert.Equal(1f, Active("Lives3").GetComponent<UISprite>().alpha);
 		Answer(false);
 		Answer(false);
-		Answer(false);
+		// A second tap on the last life, before the results show, is no answer.
+		Answer(false, true);
+		Assert.Equal(4, Count("SELECT COUNT(*) FROM tQuestionStats WHERE nAnswerStatus = 0"));
 		Assert.Equal("level_failed", Active("LevelCleared").GetComponent<UISprite>().spriteName);
 		Assert.Null(Active("NextLevelButton"));
 		Assert.Null(Active("Star"));
