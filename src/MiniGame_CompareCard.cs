@@ -212,8 +212,8 @@ public class MiniGame_CompareCard : MonoBehaviour
 			{
 				arrQusetion  = MiniGameCompareModel.getInstance ().getQuestionsForLevelId(level);
 			}
-			// Needs at least one question. An empty list throws here and the catch below runs the
-			// reset again.
+			// Needs at least one question. An empty list throws here and the catch below logs it
+			// and passes it on.
 			currentQuestion = arrQusetion[iQusIndex];
 			resetProgressSlider ();
 			
@@ -241,9 +241,9 @@ public class MiniGame_CompareCard : MonoBehaviour
 		}
 		catch (Exception e)
 		{
-			// Logs the exception and runs the whole reset again.
+			// Logs the exception and passes it on; running the reset again would fail the same way.
 			Util.Log("[Exception] : "+e.Message);
-			ResetLevel ();
+			throw;
 		}
 	}
 	

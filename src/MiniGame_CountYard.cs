@@ -181,7 +181,7 @@ public class MiniGame_CountYard : MonoBehaviour
 		catch(System.Exception e)
 		{
 			Util.Log("[Exception] : " + e.Message);
-			ResetLevel();
+			throw;
 		}
 	}
 	

@@ -134,7 +134,7 @@ public class MiniGame_NumberChase : MonoBehaviour
 		}catch(System.Exception  e)
 		{
 			Util.Log("[Exception] : "+e.Message);
-			ResetLevel();
+			throw;
 		}
 	}
 	
