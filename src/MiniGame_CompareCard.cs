@@ -1535,14 +1535,14 @@ public class MiniGame_CompareCard : MonoBehaviour
 		}
 	}
 	/// <summary>
-	/// Opens the width back to 1, not to CardScaleFactor.
+	/// Opens the width back to CardScaleFactor, the card's resized scale.
 	/// </summary>
 	IEnumerator CardFlipOutAnimation(float delay,float duration, GameObject card)
 	{
 		yield return new WaitForSeconds(delay);
 		
 		Vector3 fromScale = card.transform.localScale;
-		Vector3 toScale = new Vector3(1,card.transform.localScale.y,card.transform.localScale.z);
+		Vector3 toScale = new Vector3(CardScaleFactor,card.transform.localScale.y,card.transform.localScale.z);
 		
 		TweenScale scl =card.GetComponent<TweenScale>();
 		scl.Reset();
