@@ -123,7 +123,7 @@ public class MiniGameCompareModel{
 						part = getEquationPartForString (values);
 						// The first term seeds operand1 and later terms are subtracted. For
 						// example, "7-2" gives 7 and then 5.
-						if(equation.operand1 == 0){
+						if(equation.arrLeftEquationPart.Count == 0){
 							equation.operand1 = part.iValue;
 						}else{
 							equation.operand1 = equation.operand1 - part.iValue;
