@@ -161,6 +161,7 @@ public class MiniGame_CountYard : MonoBehaviour
 				// effectively 1-based.
 				currentQuestion			= getNextQustion();
 				
+				StartCoroutine(RemoveGridObject(0.0f));
 				iRow		= currentQuestion.rows;
 				iCol		= currentQuestion.columns;
 
@@ -171,7 +172,6 @@ public class MiniGame_CountYard : MonoBehaviour
 				
 				updateLives();
 				
-				StartCoroutine(RemoveGridObject(0.0f));
 				StartCoroutine(AddGridObject(0.2f));
 				
 				
@@ -560,14 +560,15 @@ public class MiniGame_CountYard : MonoBehaviour
 	
 	IEnumerator RemoveGridObject(float delay)
 	{
+		// The box count comes from iRow and iCol as they are when the removal starts, before the
+		// wait, so they must still describe the grid on screen then; the callers set the next
+		// grid's size only after starting it.
+		int iMaxBox = iRow * iCol;
 		yield return new WaitForSeconds(delay);
 
 		m_Horizontal_Line.SetActive(false);
 		m_Vertical_Line.SetActive(false);
 		
-		// The box count comes from the current iRow and iCol. Those fields must still describe the
-		// grid on screen when this runs, or some boxes will not be visited.
-		int iMaxBox = iRow * iCol;
 		float time = 0.1f;
 		for(int i = 1; i <= iMaxBox; i++)
 		{
