@@ -783,6 +783,7 @@ public class MiniGame_CountYard : MonoBehaviour
 				resAppropriatePath			+= "zombies1_walk";
 				enemySprite.atlas			= Resources.Load(resAppropriatePath, typeof(UIAtlas)) as UIAtlas;
 				enemySprite.spriteName		= "zombies1_walk_1";
+				enemySpriteAnimation.namePrefix 			= "zombies1_walk_";
 			
 				Vector3 fromPosition 		= new Vector3(0.0f, 0, m_ZombieContainer.transform.localPosition.z);
 				m_ZombieContainer.transform.localPosition = fromPosition;

@@ -48,6 +48,8 @@ public class YardAndChaseTests : GameTest
 		{
 			int asked = Asked();
 			Assert.Equal(q + "/5", LabelText("QuestionCount"));
+			// Each zombie walks in on the walk frames, also after the last one ran off.
+			Assert.Equal("zombies1_walk_", Active("Zombie").GetComponent<UISpriteAnimation>().namePrefix);
 			Run("tap " + Box(asked));
 			Assert.Equal("Correct", LabelText("FindText"));
 			Assert.NotNull(Active("CorrectTick"));
