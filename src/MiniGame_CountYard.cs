@@ -512,6 +512,7 @@ public class MiniGame_CountYard : MonoBehaviour
 	
 	IEnumerator SetFindLableText(float delay)
 	{
+		MiniGameCountYard question = currentQuestion;
 		yield return new WaitForSeconds(delay);
 
 		m_Try_Again.gameObject.SetActive(false);
@@ -550,9 +551,14 @@ public class MiniGame_CountYard : MonoBehaviour
 		
 		yield return new WaitForSeconds(0.5f);
 		// The timer and taps start only once the answer number is fully shown. That is about
-		// fMaxTime + 2.5 s after the grid build begins.
-		isTimerUpdate 	= true;
-		isTouchEnable	= true;
+		// fMaxTime + 2.5 s after the grid build begins. A prompt rebuilt after a wrong tap leaves
+		// them off if its question was found (the tick is up) or replaced, by the next one or a
+		// restart, meanwhile.
+		if(question == currentQuestion && !m_Correct_Tick.activeSelf)
+		{
+			isTimerUpdate 	= true;
+			isTouchEnable	= true;
+		}
 		
 		
 		
