@@ -212,8 +212,8 @@ public class MiniGame_CompareCard : MonoBehaviour
 			{
 				arrQusetion  = MiniGameCompareModel.getInstance ().getQuestionsForLevelId(level);
 			}
-			// Needs at least one question. An empty list throws here and the catch below runs the
-			// reset again.
+			// Needs at least one question. An empty list throws here and the catch below logs it
+			// and passes it on.
 			currentQuestion = arrQusetion[iQusIndex];
 			resetProgressSlider ();
 			
@@ -241,9 +241,9 @@ public class MiniGame_CompareCard : MonoBehaviour
 		}
 		catch (Exception e)
 		{
-			// Logs the exception and runs the whole reset again.
+			// Logs the exception and passes it on; running the reset again would fail the same way.
 			Util.Log("[Exception] : "+e.Message);
-			ResetLevel ();
+			throw;
 		}
 	}
 	
@@ -693,9 +693,9 @@ public class MiniGame_CompareCard : MonoBehaviour
 		// s with isDead true.
 		if(iRemaningLives <= 0)
 		{
-			// The results screen freezes time, so re-enabling touch here lets no answer through
-			// before the next reset.
-			isTouchEnable=true;
+			// Touch stays off until the next reset, so no answer gets in before the results screen
+			// shows.
+			isTouchEnable=false;
 			Util.Log(" fCorrectCount : "+fCorrectCount);
 			StartCoroutine(showGameOverScreen(0.5f,true,this.transform));
 			
@@ -1535,14 +1535,14 @@ public class MiniGame_CompareCard : MonoBehaviour
 		}
 	}
 	/// <summary>
-	/// Opens the width back to 1, not to CardScaleFactor.
+	/// Opens the width back to CardScaleFactor, the card's resized scale.
 	/// </summary>
 	IEnumerator CardFlipOutAnimation(float delay,float duration, GameObject card)
 	{
 		yield return new WaitForSeconds(delay);
 		
 		Vector3 fromScale = card.transform.localScale;
-		Vector3 toScale = new Vector3(1,card.transform.localScale.y,card.transform.localScale.z);
+		Vector3 toScale = new Vector3(CardScaleFactor,card.transform.localScale.y,card.transform.localScale.z);
 		
 		TweenScale scl =card.GetComponent<TweenScale>();
 		scl.Reset();

@@ -161,6 +161,7 @@ public class MiniGame_CountYard : MonoBehaviour
 				// effectively 1-based.
 				currentQuestion			= getNextQustion();
 				
+				StartCoroutine(RemoveGridObject(0.0f));
 				iRow		= currentQuestion.rows;
 				iCol		= currentQuestion.columns;
 
@@ -171,7 +172,6 @@ public class MiniGame_CountYard : MonoBehaviour
 				
 				updateLives();
 				
-				StartCoroutine(RemoveGridObject(0.0f));
 				StartCoroutine(AddGridObject(0.2f));
 				
 				
@@ -181,7 +181,7 @@ public class MiniGame_CountYard : MonoBehaviour
 		catch(System.Exception e)
 		{
 			Util.Log("[Exception] : " + e.Message);
-			ResetLevel();
+			throw;
 		}
 	}
 	
@@ -512,6 +512,7 @@ public class MiniGame_CountYard : MonoBehaviour
 	
 	IEnumerator SetFindLableText(float delay)
 	{
+		MiniGameCountYard question = currentQuestion;
 		yield return new WaitForSeconds(delay);
 
 		m_Try_Again.gameObject.SetActive(false);
@@ -550,9 +551,14 @@ public class MiniGame_CountYard : MonoBehaviour
 		
 		yield return new WaitForSeconds(0.5f);
 		// The timer and taps start only once the answer number is fully shown. That is about
-		// fMaxTime + 2.5 s after the grid build begins.
-		isTimerUpdate 	= true;
-		isTouchEnable	= true;
+		// fMaxTime + 2.5 s after the grid build begins. A prompt rebuilt after a wrong tap leaves
+		// them off if its question was found (the tick is up) or replaced, by the next one or a
+		// restart, meanwhile.
+		if(question == currentQuestion && !m_Correct_Tick.activeSelf)
+		{
+			isTimerUpdate 	= true;
+			isTouchEnable	= true;
+		}
 		
 		
 		
@@ -560,14 +566,15 @@ public class MiniGame_CountYard : MonoBehaviour
 	
 	IEnumerator RemoveGridObject(float delay)
 	{
+		// The box count comes from iRow and iCol as they are when the removal starts, before the
+		// wait, so they must still describe the grid on screen then; the callers set the next
+		// grid's size only after starting it.
+		int iMaxBox = iRow * iCol;
 		yield return new WaitForSeconds(delay);
 
 		m_Horizontal_Line.SetActive(false);
 		m_Vertical_Line.SetActive(false);
 		
-		// The box count comes from the current iRow and iCol. Those fields must still describe the
-		// grid on screen when this runs, or some boxes will not be visited.
-		int iMaxBox = iRow * iCol;
 		float time = 0.1f;
 		for(int i = 1; i <= iMaxBox; i++)
 		{
@@ -782,6 +789,7 @@ public class MiniGame_CountYard : MonoBehaviour
 				resAppropriatePath			+= "zombies1_walk";
 				enemySprite.atlas			= Resources.Load(resAppropriatePath, typeof(UIAtlas)) as UIAtlas;
 				enemySprite.spriteName		= "zombies1_walk_1";
+				enemySpriteAnimation.namePrefix 			= "zombies1_walk_";
 			
 				Vector3 fromPosition 		= new Vector3(0.0f, 0, m_ZombieContainer.transform.localPosition.z);
 				m_ZombieContainer.transform.localPosition = fromPosition;

@@ -48,6 +48,8 @@ public class YardAndChaseTests : GameTest
 		{
 			int asked = Asked();
 			Assert.Equal(q + "/5", LabelText("QuestionCount"));
+			// Each zombie walks in on the walk frames, also after the last one ran off.
+			Assert.Equal("zombies1_walk_", Active("Zombie").GetComponent<UISpriteAnimation>().namePrefix);
 			Run("tap " + Box(asked));
 			Assert.Equal("Correct", LabelText("FindText"));
 			Assert.NotNull(Active("CorrectTick"));
@@ -156,9 +158,25 @@ public class YardAndChaseTests : GameTest
 	}
 
 	[Fact]
+	public void NumberChaseAMoveRightAfterEatingKeepsRunning ()
+	{
+		Open("Zone5", "MiniGame_NumberChase");
+		Run("contact Frank 1RowContainer", "wait 0.5");
+		int c = GiftColumns(1)[0];
+		Move(c - 1);
+		// As soon as the count can be given again he runs back off the first tile; the meal's end
+		// no longer turns the run into standing still.
+		Run("contact Frank 1RowContainer/Box" + c.ToString("00") + "/Gift", "wait 1");
+		for (int i = 0; i < c; i++) Run("tap MinusButton");
+		Run("tap GoButton", "wait 0.7");
+		Assert.Equal("Run0001", Frank.GetComponent<UISprite>().spriteName);
+	}
+
+	[Fact]
 	public void NumberChaseCountsFollowTheLevelAndAWrongCountOrTheBottomCostsALife ()
 	{
 		Open("Zone5", "MiniGame_NumberChase", 2);
+		Assert.Empty(MiniGameNumberModel.getInstance().getQuestionsForWorldId(6));
 		Assert.Equal(new[] { "2", "-2", "+2" }, new[] { LabelText("CurrentPosition"), LabelText("MinValue"), LabelText("MaxValue") });
 		Assert.Equal("20", Active("1RowContainer/Box10/TileNumber").GetComponent<UILabel>().text);
 		Run("contact Frank 1RowContainer", "wait 0.5", "tap PlusButton", "tap PlusButton", "tap MinusButton");
@@ -173,7 +191,8 @@ public class YardAndChaseTests : GameTest
 		Assert.Equal(FrankScript.FrankAniType.Falling, Frank.GetComponent<FrankScript>().frankAniType);
 		Run("contact Frank BottomBase", "wait 0.2");
 		Assert.Equal("Dead0001", Frank.GetComponent<UISprite>().spriteName);
-		Run("wait 1");
+		// Until he is back, a further count is no answer.
+		Run("wait 1", "tap MinusButton", "tap GoButton");
 		Assert.True(Active("Lives3").GetComponent<UISprite>().alpha < 0.1f);
 		Assert.Equal(new[] { 1, 0 }, new[] { Count("SELECT nTotalCount FROM tNumberChase WHERE nLevelId = 2"), Count("SELECT nCorrectCount FROM tNumberChase WHERE nLevelId = 2") });
 		// He comes back at the start of the same row.
