@@ -224,9 +224,17 @@ public static class Database
         {
             CreateSettingsTable();
         }
-        // Only updates existing rows. A key with no row changes 0 rows, returns false and inserts
-        // nothing.
-        return 1 == ExecuteNonQuery(string.Format("UPDATE {0} SET value ='{1}' WHERE key = '{2}'", DB_SETTINGS_TABLE_NAME, EscapeSqlLiteral(value), EscapeSqlLiteral(key)));
+        // Updates the key's row; a key with no row yet gets one inserted.
+        if (1 == ExecuteNonQuery(string.Format("UPDATE {0} SET value ='{1}' WHERE key = '{2}'", DB_SETTINGS_TABLE_NAME, EscapeSqlLiteral(value), EscapeSqlLiteral(key))))
+        {
+            return true;
+        }
+        using (SQLiteQuery cmd = GetCommand("INSERT INTO " + DB_SETTINGS_TABLE_NAME + " (key, value) VALUES (?1, ?2)"))
+        {
+            cmd.Bind(key);
+            cmd.Bind(value);
+            return 1 == ExecuteNonQuery(cmd);
+        }
     }
 
     public static float GetCurrentSchemaVersion()

@@ -80,6 +80,7 @@ public class SQLiteQuery : IDisposable
 {
 	public SQLiteDB Connection { get; private set; }
 	public string CommandText { get; set; }
+	List<string> bound = new List<string>();
 
 	public SQLiteQuery(SQLiteDB db) : this(db, null) { }
 
@@ -93,7 +94,14 @@ public class SQLiteQuery : IDisposable
 	{
 		SqliteCommand cmd = Connection.OpenConnection.CreateCommand();
 		cmd.CommandText = CommandText;
+		for (int i = 0; i < bound.Count; i++) cmd.Parameters.AddWithValue("?" + (i + 1), bound[i]);
 		return cmd;
+	}
+
+	/// <summary>Gives the next numbered parameter of CommandText (?1, ?2, ...) its value.</summary>
+	public void Bind(string value)
+	{
+		bound.Add(value);
 	}
 
 	/// <summary>Runs every statement of CommandText; returns the rows inserted, updated or deleted.</summary>

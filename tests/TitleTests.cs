@@ -171,8 +171,9 @@ public class TitleTests : GameTest
 		Assert.Equal(2.9f, Database.GetNextSchemaVersion(2.9f));
 		Assert.True(Database.MigrateSchemaToLatest());
 		Assert.Equal(2.9f, Database.GetCurrentSchemaVersion());
-		Assert.False(Database.SetSettingsValue("NO_SUCH_KEY", "1"));
 		Assert.Null(Database.GetSettingsValue("NO_SUCH_KEY"));
+		Assert.True(Database.SetSettingsValue("NO_SUCH_KEY", "1"));
+		Assert.Equal("1", Database.GetSettingsValue("NO_SUCH_KEY"));
 	}
 
 	[Fact]
