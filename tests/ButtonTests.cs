@@ -1,4 +1,4 @@
-// The language popup and its activate button (J26), UIButton and the key binding (J27) on the title screen.
+// The language popup and its activate button, UIButton and the key binding on the title screen.
 using UnityEngine;
 using Xunit;
 

@@ -1,4 +1,4 @@
-// Compare Card (J16) and the mini-game complete screen (J19) through the host, and the rules they rest on.
+// Compare Card and the mini-game complete screen through the host, and the rules they rest on.
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// The Database helpers and the Database_Sample scene (J28), and the per-world maxima they read.
+// The Database helpers and the Database_Sample scene, and the per-world maxima they read.
 using System.IO;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// The grade reports (J24) through the host after the unlock purchase, then the tallies and the
+// The grade reports through the host after the unlock purchase, then the tallies and the
 // standard-id matching they rest on.
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// The zombie level's jobs (J11-J14, J29) through the host, and the rules they rest on.
+// The zombie level through the host, and the rules they rest on.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// The reports by operator (J20-J23) through the host, after a purchase, and the rules they rest on.
+// The reports by operator through the host, after a purchase, and the rules they rest on.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

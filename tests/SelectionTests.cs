@@ -1,4 +1,4 @@
-// The world carousel, the level picker and the mini-game level picker (J8, J9, J10, J15) through the
+// The world carousel, the level picker and the mini-game level picker through the
 // host, and the rules they rest on.
 using UnityEngine;
 using Xunit;

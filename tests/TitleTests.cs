@@ -1,4 +1,4 @@
-// The title screen's jobs (J1-J7, J25) through the host, and the rules they rest on.
+// The title screen through the host, and the rules they rest on.
 using System.IO;
 using System.Linq;
 using UnityEngine;

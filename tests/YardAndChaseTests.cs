@@ -1,4 +1,4 @@
-// Count Yard (J17) and Number Chase (J18) through the host, and the rules they rest on.
+// Count Yard and Number Chase through the host, and the rules they rest on.
 using System.Linq;
 using UnityEngine;
 using Xunit;
