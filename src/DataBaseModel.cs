@@ -117,7 +117,7 @@ public class DataBaseModel {
 	/// finished.
 	/// </summary>
 	public void unLockNextLevel(int level,int worldId, int difficulty){
-		markLevelAsComplete(level,worldId,difficulty);
+		unlockLevel(level,worldId,difficulty);
 	}
 	
 	public float getProgressForWorld(int worldId){
@@ -141,9 +141,7 @@ public class DataBaseModel {
 		String sql = "select nStars from tLevelLock where nQuizTypeId= "+worldId+
 			" and ixLevelId= "+level+" and nDifficultyLevel = "+difficulty+" and isCompleted = 1";
 		// Only completed levels count; an unfinished or missing level gives -1.
-		int stars = Database.ExecuteReader<int>(sql,convertQuestion);
-		
-		return stars;
+		return Database.ExecuteReader<int>(sql,convertQuestion);
 	}
 	
 	public void setStarsForLevel(int star,int level,int worldId,int difficulty){
@@ -186,7 +184,7 @@ public class DataBaseModel {
 		return count;
 	}
 	
-	private void markLevelAsComplete(int level,int worldId,int difficulty){
+	private void unlockLevel(int level,int worldId,int difficulty){
 		String sql = "update tLevelLock set isUnLocked='1' where nQuizTypeId= "+worldId+
 			" and ixLevelId= "+level+" and nDifficultyLevel = "+difficulty;
 		Database.ExecuteNonQuery(sql);

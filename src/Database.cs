@@ -214,8 +214,7 @@ public static class Database
     {
         string sql = string.Format("SELECT value FROM {0} WHERE key = '{1}'", DB_SETTINGS_TABLE_NAME, EscapeSqlLiteral(key));
         // No matching row yields null.
-        string value = ExecuteScalar(sql, obj => { return obj != null ? obj.ToString() : null; });
-        return value;
+        return ExecuteScalar(sql, obj => { return obj != null ? obj.ToString() : null; });
     }
 
     public static bool SetSettingsValue(string key, string value)
@@ -289,7 +288,7 @@ public static class Database
     {
         Dictionary<int, List<int>> levelsPassed = new Dictionary<int, List<int>>();
         List<int> diffArr = new List<int>();
-        for (int count = 1; count <= 4; count++)
+        for (int worldId = 1; worldId <= 4; worldId++)
         {
             // Each subquery is a single-row aggregate, so joining them gives exactly one row. CASE
             // turns the NULL max of an empty set into 0.
@@ -297,16 +296,16 @@ public static class Database
                          + " case when t2.TotalLevelDifficulty2 is null then 0 else t2.TotalLevelDifficulty2 end as TotalLevelDifficulty2, "
                          + " case when t3.TotalLevelDifficulty3 is null then 0 else t3.TotalLevelDifficulty3 end as TotalLevelDifficulty3 "
                          + " from ( "
-                         + " ( SELECT max(nLevelId) as TotalLevelDifficulty1 FROM tStatsPerTest where nDifficultyType = 1 and nWorldId = " + count + " ) as t1 "
+                         + " ( SELECT max(nLevelId) as TotalLevelDifficulty1 FROM tStatsPerTest where nDifficultyType = 1 and nWorldId = " + worldId + " ) as t1 "
                          + " join "
-                         + " (SELECT max(nLevelId) as TotalLevelDifficulty2 FROM tStatsPerTest where nDifficultyType = 2  and nWorldId =  " + count + " ) as t2 "
+                         + " (SELECT max(nLevelId) as TotalLevelDifficulty2 FROM tStatsPerTest where nDifficultyType = 2  and nWorldId =  " + worldId + " ) as t2 "
                          + " join "
-                         + " (SELECT max(nLevelId) as TotalLevelDifficulty3 FROM tStatsPerTest where nDifficultyType = 3  and nWorldId =  " + count + " ) as t3 "
+                         + " (SELECT max(nLevelId) as TotalLevelDifficulty3 FROM tStatsPerTest where nDifficultyType = 3  and nWorldId =  " + worldId + " ) as t3 "
                          + " )";
             try
             {
                 diffArr = ExecuteReader(sql, convertIntArr);
-                levelsPassed.Add(count, diffArr);
+                levelsPassed.Add(worldId, diffArr);
             }
             catch (Exception e)
             {
@@ -343,7 +342,7 @@ public static class Database
         {
             for (int diff = 1; diff <= 3; diff++)
             {
-                for (int levelNumber = 1; levelNumber <= 7; levelNumber++)
+                for (int levelNumber = 1; levelNumber <= Constants.kNumLevels; levelNumber++)
                 {
                     string sql = "SELECT case when max(nStars) is null then -1 else max(nStars) end as MaxStars FROM tStatsPerTest where " +
                                  " nWorldId = " + worldNumber + " and nLevelId = " + levelNumber + " and nDifficultyType = " + diff;

@@ -63,7 +63,7 @@ public class LevelCompleteManager : MonoBehaviour
 		isTouchEnable = true;
 		soundManager = GameObject.Find ("SoundManger").GetComponent <SoundManager> ();
 		loop_BG_Sound_Manager = GameObject.Find ("LoopBGSoundManager").GetComponent <Loop_BG_Sound_Manager> ();
-		m_LevelCompleteButton.SetActive(!!false);
+		m_LevelCompleteButton.SetActive(false);
 		if (isDead) {
 			levelCleared = false;
 		} else if (noCorrectQuestions >= QuestionGenerator.getInstance ().maxQuestionInLevel () / 2f) {
@@ -75,11 +75,11 @@ public class LevelCompleteManager : MonoBehaviour
 
 		if (levelCleared) {
 			loop_BG_Sound_Manager.PlayAudio (Loop_BG_Sound_Manager.PLAY_LIST.BG_WIN_SOUND);
-			m_RetryButton.SetActive(!!false);
+			m_RetryButton.SetActive(false);
 			m_NextLevelButton.GetComponent<UIAnchor>().relativeOffset.x = 0.0f;
 					m_LevelCleared.GetComponent <UISprite> ().spriteName = "congratulations";
 					m_LevelCleared.GetComponent <UISprite> ().MakePixelPerfect ();
-			m_Star.SetActive(!!false);
+			m_Star.SetActive(false);
 			m_ZombiesSave.GetComponent <UISprite> ().spriteName = "score";
 			m_ZombiesSave.GetComponent <UISprite> ().MakePixelPerfect ();
 			m_LabelSaveCount.GetComponent <UILabel> ().text = "" + noCorrectQuestions + " / " + (int)QuestionGenerator.getInstance ().maxQuestionInLevel ();
@@ -92,7 +92,7 @@ public class LevelCompleteManager : MonoBehaviour
 
 			m_LevelCleared.GetComponent <UISprite> ().spriteName = "level_failed";
 			m_LevelCleared.GetComponent <UISprite> ().MakePixelPerfect ();
-			m_Star.SetActive(!!false);
+			m_Star.SetActive(false);
 			m_LabelSaveCount.GetComponent <UILabel> ().text = "" + noCorrectQuestions + " / " + (int)QuestionGenerator.getInstance ().maxQuestionInLevel ();
 
 		}
@@ -214,7 +214,7 @@ public class LevelCompleteManager : MonoBehaviour
 		// storeLevelStats froze time at 0, so every exit path restores it before leaving.
 		Time.timeScale = 1.0f;
 		GameEvents.logFlurryEventWithParams ("MvZ_LEVEL_COMPLETE_SCREEN_RETURN_TO_LEVEL_SELECTOR_PAGE", null);
-		SceneManager.ChangeScene ("LevelScene", !!true);
+		SceneManager.ChangeScene ("LevelScene", true);
 	}
 
 	private void levelCompletNextButtonTap (GameObject go)
@@ -231,10 +231,10 @@ public class LevelCompleteManager : MonoBehaviour
 		if (levelId == 7) {
 			GameEvents.logFlurryEventWithParams ("MvZ_World_COMPLETE_SCREEN_GO_TO_WORLD_SCREEN", null);
 			if (Settings.get().difficultyId == 3) {
-				SceneManager.ChangeScene ("WorldSceen", !!true);
+				SceneManager.ChangeScene ("WorldSceen", true);
 			} else {
 				Settings.get().difficultyId = diffifulaty + 1;
-				SceneManager.ChangeScene ("LevelScene", !!true);
+				SceneManager.ChangeScene ("LevelScene", true);
 			}
 		} else {
 			loop_BG_Sound_Manager.PlayAudio (Loop_BG_Sound_Manager.PLAY_LIST.BG_IN_GAME_SOUND);

@@ -26,7 +26,7 @@ public class LevelSelectionManager : MonoBehaviour {
 	private Loop_BG_Sound_Manager loop_BG_Sound_Manager;
 	private string lockImageName = "lock";
 	private string preStarImageName = "stars_";
-	private int[] noStars = new int[7];
+	private int[] noStars = new int[Constants.kNumLevels];
 	private int worldId = 1;
 	private int levelDifficultyIndex = 1;
 	
@@ -72,8 +72,8 @@ public class LevelSelectionManager : MonoBehaviour {
 		float screenHeight = Screen.height;
 		// Widens the background from a 4:3 base. At 16:9 the ratio is about 1.78, so x grows by
 		// about 1.13 times its size and y by about 5%.
-		float xymin = screenWidth / screenHeight;
-		float tmp_scale = xymin - 0.75f;
+		float screenAspect = screenWidth / screenHeight;
+		float tmp_scale = screenAspect - 0.75f;
 		tempScale = m_GameBg.transform.localScale;
 
 		m_GameBg.transform.localScale = new Vector3 (tempScale.x + tempScale.x * tmp_scale * (1.1f), 
@@ -114,8 +114,7 @@ public class LevelSelectionManager : MonoBehaviour {
 		string zoneName = tChild.name;	
 		// An unknown child name gives 0, which would make the next ScrollMapToCurrentIndex index
 		// out of range.
-		int levelZoneIndex = GetZoneIndexForZone (zoneName);
-		levelDifficultyIndex = levelZoneIndex;
+		levelDifficultyIndex = GetZoneIndexForZone (zoneName);
 		Settings.get().difficultyId = levelDifficultyIndex;
 		UpdateGridPageControl ();
 	}
@@ -143,7 +142,7 @@ public class LevelSelectionManager : MonoBehaviour {
 				return;
 			}
 			isTouchEnable = false;
-			SceneManager.ChangeScene ("WorldSceen", !!true);
+			SceneManager.ChangeScene ("WorldSceen", true);
 		}
 	}
 
@@ -152,22 +151,21 @@ public class LevelSelectionManager : MonoBehaviour {
 	
 		numLevelOpen = 0;
 		string[] m_LevelImgName = { "add", "subtract", "multiply", "divide" };
-		UISprite m_spriteName=m_Operator_Type.GetComponent<UISprite>();
+		UISprite operatorSprite=m_Operator_Type.GetComponent<UISprite>();
 		// worldId must be 1 to 4 to index this array and boss_image.
-		m_spriteName.spriteName=m_LevelImgName [worldId-1];
-		m_spriteName.MakePixelPerfect();
+		operatorSprite.spriteName=m_LevelImgName [worldId-1];
+		operatorSprite.MakePixelPerfect();
 
 		// noStars and numLevelOpen are reused for each difficulty, so drawLevelScreen has to run
 		// inside the loop before the next pass.
 		for (int difficulty = 1 ; difficulty <= 3 ; difficulty ++) {
 		numLevelOpen = 0;
-		for (int i=1; i<=7; i++) {
+		for (int i=1; i<=Constants.kNumLevels; i++) {
 			if (DataBaseModel.getInstance ().isLevelUnLockedForLevel (i, worldId, difficulty)) {
 				numLevelOpen ++;
 			
 			}
-			int starCount = DataBaseModel.getInstance ().getStarsForLevel (i, worldId, difficulty);
-			noStars [i-1] = starCount;
+			noStars [i-1] = DataBaseModel.getInstance ().getStarsForLevel (i, worldId, difficulty);
 		}
 			drawLevelScreen (difficulty);
 			// Each world uses a rotated set of boss images across the difficulties.
@@ -177,9 +175,9 @@ public class LevelSelectionManager : MonoBehaviour {
 			m_Boss.MakePixelPerfect();
 		// Adds taps only to the first numLevelOpen buttons, which assumes unlocked levels form a
 		// leading run.
-		for (int i=0; i<7 && numLevelOpen >0; i++) {
+		for (int i=0; i<Constants.kNumLevels && numLevelOpen >0; i++) {
 			
-			UIEventListener.Get (m_ArrLevel[(difficulty-1) * 7 + i]).onClick += levelTap;
+			UIEventListener.Get (m_ArrLevel[(difficulty-1) * Constants.kNumLevels + i]).onClick += levelTap;
 		if(numLevelOpen == i+1){
 		break;
 		}
@@ -189,10 +187,10 @@ public class LevelSelectionManager : MonoBehaviour {
 }
 	
 	// draw level screen information like stars, locked other..
-	private void drawLevelScreen(int idee){
-		for (int i=0; i<7; i++) {
+	private void drawLevelScreen(int difficulty){
+		for (int i=0; i<Constants.kNumLevels; i++) {
 
-			GameObject tMainLvLImg = m_ArrLevel[(idee-1) * 7 + i];
+			GameObject tMainLvLImg = m_ArrLevel[(difficulty-1) * Constants.kNumLevels + i];
 			Transform tLockObj = tMainLvLImg.transform.FindChild ("Lock");
 			Transform tStarObj = tMainLvLImg.transform.FindChild ("Stars");
 			Transform tLevelNumberObj = null;
@@ -250,7 +248,7 @@ public class LevelSelectionManager : MonoBehaviour {
 		}
 		isTouchEnable = false;
 		soundManager.PlayAudio (SoundManager.PLAY_LIST.BOTTON_SOUND);
-		SceneManager.ChangeScene ("WorldSceen", !!true);
+		SceneManager.ChangeScene ("WorldSceen", true);
 	}
 
 	private void levelTap (GameObject go)
@@ -292,7 +290,7 @@ public class LevelSelectionManager : MonoBehaviour {
 	private void loadInGameScene ()
 	{
 			CancelInvoke ("loadInGameScene");
-			SceneManager.ChangeScene("inGameScene", !!true);
+			SceneManager.ChangeScene("inGameScene", true);
 	}
 	
 }

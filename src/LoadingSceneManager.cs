@@ -24,9 +24,9 @@ public class LoadingSceneManager : MonoBehaviour {
 		tempScale = new Vector3 ();
 		float screenWidth = Screen.width;
 		float screenHeight = Screen.height;
-		float xymin = screenWidth / screenHeight;
+		float screenAspect = screenWidth / screenHeight;
 		
-		float tmp_scale = xymin - 0.75f;
+		float tmp_scale = screenAspect - 0.75f;
 		
 		
 		

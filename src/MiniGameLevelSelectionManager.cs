@@ -208,7 +208,7 @@ public class MiniGameLevelSelectionManager : MonoBehaviour
 		}
 	}	
 	
-	void drawLevelScreen(int idee)
+	void drawLevelScreen(int difficulty)
 	{
 		for (int i = 0; i < MiniGameNumLevels; i++)
 		{

@@ -32,14 +32,11 @@ public class ReportPatternModel
     /// </summary>
     public List<ReportPattern> getQuizLevelFor(int quiztype)
     {
-        List<ReportPattern> arrRaw = new List<ReportPattern>();
         var query = "SELECT \tpiPatternId, "
             +"sDescription,\t"
             +  "nQuizType FROM \ttPatterns where nQuizType = " + quiztype;
 
-        arrRaw = Database.ExecuteReader(query, convertQuestion);
-
-        return arrRaw;
+        return Database.ExecuteReader(query, convertQuestion);
 
     }
 
@@ -73,7 +70,6 @@ public class ReportPatternModel
         Util.Log ("patternId -----> : " + patternId);
         // Turns the pattern into a LIKE match on the whole id, so P1 does not match P12's rows.
         patternId = "'"+ escapeSql(patternId) +"'";
-        List<int> result = new List<int>();
 
         // Correct counts distinct question ids with status 1, so repeated correct answers count
         // once. The total comes from tQuestions for worlds up to 4 and from tCompareCard above
@@ -89,10 +85,7 @@ public class ReportPatternModel
             +"\t( SELECT count(nQuestionsId)"
             +"\tas TotalQuestions from " + (worldId <= 4 ? "tQuestions " : "tCompareCard ") + "where sPatterns LIKE " + patternId + " ) as t2 ";
 
-        result = Database.ExecuteReader(query, convertInInt);
-
-
-        return result;
+        return Database.ExecuteReader(query, convertInInt);
 
     }
 

@@ -261,11 +261,11 @@ public class ReportPetternManager : MonoBehaviour
         Etcetera.ShowProgressDialog(string.Empty, "Loading...");
         isTouchEnabled = false;
 
-        string[] abc = go.name.Split('_');
-        Util.Log(string.Empty+abc[3]);
-        LocalStorage.Instance.SetString("REPORT_SELECTED_PETTERN_ID", abc[3]);
-        LocalStorage.Instance.SetString("REPORT_SELECTED_PETTERN_DESCRIPTION", disDescription[abc[3]]);
-        Util.Log(disDescription[abc[3]]);
+        string[] nameParts = go.name.Split('_');
+        Util.Log(string.Empty+nameParts[3]);
+        LocalStorage.Instance.SetString("REPORT_SELECTED_PETTERN_ID", nameParts[3]);
+        LocalStorage.Instance.SetString("REPORT_SELECTED_PETTERN_DESCRIPTION", disDescription[nameParts[3]]);
+        Util.Log(disDescription[nameParts[3]]);
         soundManager.PlayAudio(SoundManager.PLAY_LIST.BOTTON_SOUND);
         SceneManager.ChangeScene("ReportQuestionScene");
         
@@ -273,8 +273,7 @@ public class ReportPetternManager : MonoBehaviour
 
     List<ReportPattern> getReportPattern(int worldId)
     {
-        List<ReportPattern> disRow = ReportPatternModel.getInstance().getQuizLevelFor(worldId);
-        return disRow;
+        return ReportPatternModel.getInstance().getQuizLevelFor(worldId);
     }
 
     private void BackButtonTapped(GameObject go)

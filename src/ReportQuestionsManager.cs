@@ -129,7 +129,7 @@ public class ReportQuestionsManager : MonoBehaviour
             ReportQuestion proCurrentQuiz = disRow[nCounter];
             float totalQuiz = proCurrentQuiz.totalCount;
             float totalQuizCorrect = proCurrentQuiz.correctCount;
-            float percentScore = totalQuiz > 0 ? ((float)totalQuizCorrect / (float)totalQuiz) * 100 : 0;
+            float percentScore = totalQuiz > 0 ? (totalQuizCorrect / totalQuiz) * 100 : 0;
 
             LocalStorage.Instance.GetBool("IS_SHOW_MORE_IN_QUESTION_DETAILS_REPORT");
 
@@ -318,8 +318,7 @@ public class ReportQuestionsManager : MonoBehaviour
         int worldId = LocalStorage.Instance.GetInt("REPORT_SELECTED_WORLD_ID");
         string pattersId = LocalStorage.Instance.GetString("REPORT_SELECTED_PETTERN_ID");        
 
-        List<ReportQuestion> disRow = ReportQuestionsModel.getInstance().getReportQuestionsListForWorldAndPattersType(worldId, pattersId);
-        return disRow;
+        return ReportQuestionsModel.getInstance().getReportQuestionsListForWorldAndPattersType(worldId, pattersId);
     }
 
     private void BackButtonTapped(GameObject go)

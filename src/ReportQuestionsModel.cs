@@ -33,7 +33,6 @@ public class ReportQuestionsModel
 
         patternId = "'"+ escapeSql(patternId) +"'";
 
-        List<ReportQuestion> arrRaw = new List<ReportQuestion>();
         // The left join keeps questions never answered. Their tallies come back null and the case
         // expressions turn them into 0. TotalQuestions counts every attempt. CorrectQuestions sums
         // nAnswerStatus, so it is a count of correct answers only while every other status is
@@ -51,9 +50,7 @@ public class ReportQuestionsModel
                 +"  (select nQuestionsId, count(nQuestionsId) as TotalQuestions, sum(nAnswerStatus) as CorrectQuestions from tQuestionStats group by nQuestionsId) as t2" 
                 +"  on t1.nQuestionsId = t2.nQuestionsId";
 
-        arrRaw = Database.ExecuteReader(query, convertQuestion);
-
-        return arrRaw;
+        return Database.ExecuteReader(query, convertQuestion);
 
     }
    

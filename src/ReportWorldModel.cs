@@ -28,7 +28,6 @@ public class ReportWorldModel
     public List<ReportWorld> getQuizLevelFor()
     {
 
-        List<ReportWorld> arrRaw = new List<ReportWorld>();
         // The left join keeps quiz types nobody has answered yet, with the correct count defaulted
         // to 0.
         var query =
@@ -39,9 +38,7 @@ public class ReportWorldModel
             +" left outer join  (select count( DISTINCT nQuestionsId) as CorrectQuestions, nQuizTypeId from tQuestionStats where nAnswerStatus = 1 group by nQuizTypeId) as t2 "
             +" on t1.nQuizTypeId = t2.nQuizTypeId ";
 
-        arrRaw = Database.ExecuteReader(query, convertQuestion);
-
-        return arrRaw;
+        return Database.ExecuteReader(query, convertQuestion);
 
     }
     /// <summary>
@@ -51,7 +48,6 @@ public class ReportWorldModel
     public List<ReportWorld> getQuizLevelForCompareCard()
     {
 
-        List<ReportWorld> arrRaw = new List<ReportWorld>();
         var query =
             " select t1.nQuizTypeId , "
             +"case when t1.TotalQuestions is null then 0 else t1.TotalQuestions end as TotalQuestions , "
@@ -60,8 +56,7 @@ public class ReportWorldModel
             +" left outer join  (select count( DISTINCT nQuestionsId) as CorrectQuestions, nQuizTypeId from tQuestionStats where nAnswerStatus = 1 group by nQuizTypeId) as t2 "
             +" on t1.nQuizTypeId = t2.nQuizTypeId ";
 
-        arrRaw = Database.ExecuteReader(query, convertQuestion);
-        return arrRaw;
+        return Database.ExecuteReader(query, convertQuestion);
     }
 
     /// <summary>

@@ -33,7 +33,6 @@ public class StandardDescModel
     public List<StandardDesc> getStandardDescForGrade(string grade)
     {
         gradeStr = grade;
-        List<StandardDesc> arrRaw = new List<StandardDesc>();
         
         // LIKE 'grade%' is a prefix match. SQLite LIKE ignores ASCII case, and any % or _ in grade
         // acts as a wildcard.
@@ -44,10 +43,7 @@ public class StandardDescModel
             "tStandards " +
             "where psStandardName LIKE '"+ escapeSql(grade) + "%'";
         
-        arrRaw = Database.ExecuteReader(query, convertQuestion);
-        
-        
-        return arrRaw;
+        return Database.ExecuteReader(query, convertQuestion);
         
     }
     public List<StandardDesc> convertQuestion(DataTable reader)
@@ -86,7 +82,6 @@ public class StandardDescModel
     private List<int> getTotalQuestionsCountFrom(string tName,string subGradeStr)
     {
 
-        List<int> result = new List<int>();
         subGradeStr = escapeSql(subGradeStr);
 
         var query = "select t1.TotalQuestions , t2.TotalGeneratedQuestions from " 
@@ -98,9 +93,7 @@ public class StandardDescModel
             +" (SELECT COUNT(*) as TotalGeneratedQuestions FROM (select DISTINCT nQuestionsId from tQuestionStats where nAnswerStatus = 1 and fiStandardIdType LIKE '%"+ subGradeStr +"%' ) )"
             +" as t2 ";
 
-        result = Database.ExecuteReader(query, convertInInt);
-
-        return result;
+        return Database.ExecuteReader(query, convertInInt);
 
     }
 

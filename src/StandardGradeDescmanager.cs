@@ -312,8 +312,7 @@ public class StandardGradeDescmanager : MonoBehaviour {
 	}
 	
 	private List<StandardDesc> getWorldListFromDB () {
-		List<StandardDesc> standardDesc = StandardDescModel.getInstance().getStandardDescForGrade (gradeCode);
-		return standardDesc;
+		return StandardDescModel.getInstance().getStandardDescForGrade (gradeCode);
 	}
 	
 	private void BackButtonTapped (GameObject go)

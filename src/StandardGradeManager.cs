@@ -101,13 +101,13 @@ public class StandardGradeManager : MonoBehaviour {
 			
 			List<int> arrComp = new List<int>();
 									
-			arrComp = isCompleteStandardId(arrStandardsID[i]);																
+			arrComp = getGradeQuestionCounts(arrStandardsID[i]);																
 			
 			// Only when every question of the grade has a correct answer is the character icon
 			// swapped for that grade's sprite.
 			if(arrComp != null && arrComp[0] == arrComp[1]){
 				
-				UISprite uiSpriteChar = (UISprite)m_ArrCharIcon[i].GetComponent<UISprite>() ;					
+				UISprite uiSpriteChar = m_ArrCharIcon[i].GetComponent<UISprite>() ;					
 				uiSpriteChar.spriteName = arrImage[i];
 				uiSpriteChar.MakePixelPerfect();
 			}						
@@ -125,9 +125,9 @@ public class StandardGradeManager : MonoBehaviour {
 			
 			Transform PercentCorrect = m_progressBar[i].transform.FindChild("PercentCorrect");
 			
-			float fBarWidth = (float)BG_Bar.transform.localScale.x;	
+			float fBarWidth = BG_Bar.transform.localScale.x;	
 					
-			float fBarFill = (float)(fBarWidth * fPercnt/ 100);					
+			float fBarFill = fBarWidth * fPercnt/ 100;					
 			if(fPercnt > 0f && fPercnt <= 100f ){
 					
 					// The fill is floored at 1% so a small nonzero score still shows a sliver,
@@ -244,7 +244,7 @@ public class StandardGradeManager : MonoBehaviour {
 	/// Returns [total questions, distinct questions answered correctly] for a grade, counting
 	/// tQuestions and tCompareCard questions together.
 	/// </summary>
-	private List<int> isCompleteStandardId(string gradeStr){
+	private List<int> getGradeQuestionCounts(string gradeStr){
 			
 		List<int> array = new List<int>();
 		List<int> standardTotalNoComplete =  new List<int>();
@@ -253,7 +253,7 @@ public class StandardGradeManager : MonoBehaviour {
 		if(gradeStr != null)
 				gradeStr = gradeStr.Replace("'", "''");
 		
-		string no = "select t1.TotalQuestions , t2.TotalGeneratedQuestions " +
+		string sql = "select t1.TotalQuestions , t2.TotalGeneratedQuestions " +
 								"from " +
 									"(select count(nQuestionsId) as TotalQuestions from tQuestions where  " +
 									"fiStandardIdType LIKE '"+gradeStr+"%'  or fiStandardIdType LIKE '%+"+gradeStr+".%' ) as t1 "+
@@ -264,11 +264,11 @@ public class StandardGradeManager : MonoBehaviour {
 										"(fiStandardIdType LIKE '"+gradeStr+"%'   or fiStandardIdType LIKE '%+"+gradeStr+".%'  ))  "+
 									") as t2 ";
 									
-		standardTotalNoComplete = Database.ExecuteReader<List<int>>(no, convertInInt);
+		standardTotalNoComplete = Database.ExecuteReader<List<int>>(sql, convertInInt);
 		// For misc standard
 		List<int> standardMiscTotalNoComplete = new List<int>();
 		
-		no = "select t1.TotalQuestions , t2.TotalGeneratedQuestions " +
+		sql = "select t1.TotalQuestions , t2.TotalGeneratedQuestions " +
 								"from " +
 									"(select count(nQuestionsId) as TotalQuestions from tCompareCard where  " +
 									"fiStandardIdType LIKE '" + gradeStr + "%') as t1 " +
@@ -279,7 +279,7 @@ public class StandardGradeManager : MonoBehaviour {
 										"fiStandardIdType LIKE '" + gradeStr + "%' ) "+
 									") as t2 ";
 		
-		standardMiscTotalNoComplete = Database.ExecuteReader<List<int>>(no, convertInInt);
+		standardMiscTotalNoComplete = Database.ExecuteReader<List<int>>(sql, convertInInt);
 			
 		// Both queries return exactly one row, so indexes 0 and 1 are the only values read from
 		// each list.
@@ -310,8 +310,7 @@ public class StandardGradeManager : MonoBehaviour {
         randomValue = UnityEngine.Random.Range(1, 5);
         enemySprite.spriteName = "zombies" + randomValue + "_walk_1";
         textureName = textureName + "zombies" + randomValue + "_walk";        
-        UIAtlas tempTexture = Resources.Load(textureName, typeof(UIAtlas)) as UIAtlas;        
-        enemySprite.atlas = tempTexture;
+        enemySprite.atlas = Resources.Load(textureName, typeof(UIAtlas)) as UIAtlas;
         enemySpriteAnimation.namePrefix = "zombies" + randomValue + "_walk_";
 	}
 	

@@ -34,7 +34,6 @@ public class StandardQuestionModel
     public List<StandardQuestion> getStandardQuestionForSubStandardFrom(string tName,string subStandard)
     {
 
-        List<StandardQuestion> arrRaw = new List<StandardQuestion>();
         // The left join keeps questions never answered, and their null tallies become 0.
         // TotalQuestions counts every attempt. CorrectQuestions sums nAnswerStatus, so it is a
         // correct count only while other statuses are stored as 0.
@@ -48,9 +47,7 @@ public class StandardQuestionModel
             +"  on t1.nQuestionsId = t2.nQuestionsId ";
 
         Util.Log("query > " + query);
-        arrRaw = Database.ExecuteReader(query, convertQuestion);
-        
-        return arrRaw;
+        return Database.ExecuteReader(query, convertQuestion);
         
     }
     

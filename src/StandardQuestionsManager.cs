@@ -217,12 +217,12 @@ public class StandardQuestionsManager : MonoBehaviour {
 				Lvl_Row_Object.name = "World_Row_100" + i;
 			}
 			
-			string operatorName = string.Empty;
+			string quizQuestion = string.Empty;
 			
 			switch (quizQue.quizTypeId) {
 			case 1:
 				LocalStorage.Instance.SetBool("IS_BASIC_OPARATOR", true);
-				operatorName = string.Format("{0} + {1} = {2}", quizQue.operand1, quizQue.operand2, (quizQue.operand1 + quizQue.operand2));
+				quizQuestion = string.Format("{0} + {1} = {2}", quizQue.operand1, quizQue.operand2, (quizQue.operand1 + quizQue.operand2));
 				disAllQuestionId.Add(Lvl_Row_Object.name.ToLower(), quizQue.questionsId );
 				
 				// Below 80% correct, including never played, the question counts as missed for the
@@ -234,7 +234,7 @@ public class StandardQuestionsManager : MonoBehaviour {
 				break;
 			case 2:
 				LocalStorage.Instance.SetBool("IS_BASIC_OPARATOR", true);
-				operatorName = string.Format("{0} - {1} = {2}", quizQue.operand1, quizQue.operand2, (quizQue.operand1 - quizQue.operand2));
+				quizQuestion = string.Format("{0} - {1} = {2}", quizQue.operand1, quizQue.operand2, (quizQue.operand1 - quizQue.operand2));
 				disAllQuestionId.Add(Lvl_Row_Object.name.ToLower(), quizQue.questionsId );
 				
 				if(fPercnt < 80){
@@ -244,7 +244,7 @@ public class StandardQuestionsManager : MonoBehaviour {
 				break;
 			case 3:
 				LocalStorage.Instance.SetBool("IS_BASIC_OPARATOR", true);
-				operatorName = string.Format("{0} x {1} = {2}", quizQue.operand1, quizQue.operand2, (quizQue.operand1 * quizQue.operand2));
+				quizQuestion = string.Format("{0} x {1} = {2}", quizQue.operand1, quizQue.operand2, (quizQue.operand1 * quizQue.operand2));
 				disAllQuestionId.Add(Lvl_Row_Object.name.ToLower(), quizQue.questionsId );
 				
 				if(fPercnt < 80){
@@ -256,7 +256,7 @@ public class StandardQuestionsManager : MonoBehaviour {
 				LocalStorage.Instance.SetBool("IS_BASIC_OPARATOR", true);
 				// Integer division, so a quotient with a remainder would show truncated; this
 				// assumes the stored questions divide exactly.
-				operatorName = string.Format("{0} ÷ {1} = {2}", quizQue.operand1, quizQue.operand2, (quizQue.operand1 / quizQue.operand2));
+				quizQuestion = string.Format("{0} ÷ {1} = {2}", quizQue.operand1, quizQue.operand2, (quizQue.operand1 / quizQue.operand2));
 				disAllQuestionId.Add(Lvl_Row_Object.name.ToLower(), quizQue.questionsId );
 			
 				if(fPercnt < 80){
@@ -269,7 +269,7 @@ public class StandardQuestionsManager : MonoBehaviour {
 				// The sign is chosen from the numeric operands while the text shows strOperand1
 				// and strOperand2.
 				string operatorSing = quizQue.operand1 > quizQue.operand2 ? ">" : quizQue.operand1 <  quizQue.operand2 ?  "<" : "=" ;
-				operatorName = 	string.Format("{0} {1} {2}", quizQue.strOperand1, operatorSing, quizQue.strOperand2);
+				quizQuestion = 	string.Format("{0} {1} {2}", quizQue.strOperand1, operatorSing, quizQue.strOperand2);
 				
 				disCompareAllQuestionId.Add(Lvl_Row_Object.name.ToLower(), quizQue.questionsId );
 				
@@ -279,9 +279,9 @@ public class StandardQuestionsManager : MonoBehaviour {
 				break;
 			}
 		
-			float fBarWidth = (float)tr_GrayBar.transform.localScale.x;	
+			float fBarWidth = tr_GrayBar.transform.localScale.x;	
 					
-			float fBarFill = (float)(fBarWidth * fPercnt/100);	
+			float fBarFill = fBarWidth * fPercnt/100;	
 			
 			// fBarFill is not read below; the filler bar stays hidden for every row.
 			if(fPercnt == 0 && itotalQue != 0){
@@ -310,7 +310,7 @@ public class StandardQuestionsManager : MonoBehaviour {
 					lbl_OutOf.GetComponent<UILabel>().text = string.Empty;
 			}
 			
-			lbl_WorldTitle.GetComponent<UILabel>().text = operatorName;
+			lbl_WorldTitle.GetComponent<UILabel>().text = quizQuestion;
 			lbl_WorldTitle.GetComponent<UILabel>().lineWidth =(int)(tr_GrayBar.transform.localScale.x * 0.825f);  	
 			lbl_WorldTitle.localScale = lbl_WorldTitle.localScale * 1.4f;
 			

@@ -274,8 +274,7 @@ public class SubStandardDescManager : MonoBehaviour
 
 	List<SubStandardDesc> getWorldListFromDB ()
 	{
-		List<SubStandardDesc> lstWorld = SubStandardDescModel.getInstance ().getSubStandardDescForStandard(standardId);
-		return lstWorld;
+		return SubStandardDescModel.getInstance ().getSubStandardDescForStandard(standardId);
 	}
 
 	void BackButtonTapped (GameObject go)

@@ -33,7 +33,6 @@ public class SubStandardDescModel
     /// </summary>
     public List<SubStandardDesc> getSubStandardDescForStandard(string standard)
     {
-        List<SubStandardDesc> arrRaw = new List<SubStandardDesc>();
         
         var query = "SELECT "
             +"fiStandardIdType, "+
@@ -42,10 +41,7 @@ public class SubStandardDescModel
             "tStandards "+
             "where psStandardName LIKE '"+ escapeSql(standard) + "%'";
         
-        arrRaw = Database.ExecuteReader(query, convertQuestion);
-        
-        
-        return arrRaw;
+        return Database.ExecuteReader(query, convertQuestion);
         
     }
     public List<SubStandardDesc> convertQuestion(DataTable reader)
@@ -83,7 +79,6 @@ public class SubStandardDescModel
     private List<int> getTotalQuestionsCountFrom(string tName,string subStandard)
     {
         
-        List<int> result = new List<int>();
         subStandard = escapeSql(subStandard);
         
         var query = "select t1.TotalQuestions , t2.TotalGeneratedQuestions from " 
@@ -95,10 +90,7 @@ public class SubStandardDescModel
             +" (SELECT COUNT(*) as TotalGeneratedQuestions FROM (select DISTINCT nQuestionsId from tQuestionStats where nAnswerStatus = 1 and fiStandardIdType LIKE '%"+ subStandard +"%' ) )"
             +" as t2 ";
 
-        result = Database.ExecuteReader(query, convertInInt);
-
-
-        return result;
+        return Database.ExecuteReader(query, convertInInt);
 
     }
 

@@ -124,7 +124,7 @@ public class WorldSelectorManager : MonoBehaviour {
 	{
 		
 		int lCountWorld = 0;
-		for (int i = 1; i <= 7; i++) 
+		for (int i = 1; i <= Constants.kNumWorlds; i++) 
 		{
 			int lWorldId = arrDisplayOrder[i-1];
 			
@@ -170,8 +170,8 @@ public class WorldSelectorManager : MonoBehaviour {
 					lCountWorld++;
 			}
 
-            UISlider value = m_ArrSeason_ProgressBar[i - 1].GetComponent<UISlider>();
-            value.sliderValue = DataBaseModel.getInstance().getProgressForWorld(lWorldId);
+            UISlider slider = m_ArrSeason_ProgressBar[i - 1].GetComponent<UISlider>();
+            slider.sliderValue = DataBaseModel.getInstance().getProgressForWorld(lWorldId);
 		}
 			
 	}
@@ -252,7 +252,7 @@ public class WorldSelectorManager : MonoBehaviour {
             m_On.GetComponent<UISprite>().spriteName = "" + m_iCurrentWorldIndex + "_on";
 			
 			
-			if(m_iCurrentWorldIndex >= 7)
+			if(m_iCurrentWorldIndex >= Constants.kNumWorlds)
 				m_RightArrow.SetActive(false);
 			else {
 				m_RightArrow.SetActive(true);
