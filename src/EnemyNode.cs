@@ -10,8 +10,8 @@ public class EnemyNode : MonoBehaviour
 {
 	/// <summary>
 	/// The numeric values are compared directly against enemyType. The regular zombies are 1 to 5,
-	/// and the bosses are multiples of ten. The switch statements below use these same literals, so
-	/// a new value needs a case in each of them.
+	/// and the bosses are multiples of ten. The switch statements below have a case for each value,
+	/// so a new value needs a case in each of them.
 	/// </summary>
 	public enum enemyTuype
 	{
@@ -90,7 +90,7 @@ public class EnemyNode : MonoBehaviour
 	{
 		// The index stays incremented even when null is returned.
 		curWayPoint++;
-		if ( curWayPoint >= ( pathIdentifier == 2 ? DataModel.getModel().wayPointsPath2 : DataModel.getModel().wayPointsPath1 ).Count ) {
+		if ( curWayPoint >= ( pathIdentifier == Constants.kRightPathId ? DataModel.getModel().wayPointsPath2 : DataModel.getModel().wayPointsPath1 ).Count ) {
 			return null;
 		} 
 		return getCurrentWayPoint();
@@ -105,10 +105,10 @@ public class EnemyNode : MonoBehaviour
 		DataModel model = DataModel.getModel();
 		List<WayPoint> wayPoints = new List<WayPoint>();
 		switch ( pathIdentifier ) {
-		case 1:
+		case Constants.kLeftPathId:
 			wayPoints = model.wayPointsPath1;
 			break;
-		case 2:
+		case Constants.kRightPathId:
 			wayPoints = model.wayPointsPath2;
 			break;
 		}
@@ -117,8 +117,7 @@ public class EnemyNode : MonoBehaviour
 			return null;
 		}
 		
-		WayPoint waypoint = wayPoints[curWayPoint];
-		return waypoint;
+		return wayPoints[curWayPoint];
 	}
 	
 	/// <summary>
@@ -210,9 +209,9 @@ public class EnemyNode : MonoBehaviour
 			// The life bar starts full.
 			slider.sliderValue = 1.0f;
 			
-			for( int i = 0 ; i < 4 ; i++ )
+			for( int i = 0 ; i < Constants.MaxNumberQusForBoss ; i++ )
 			{
-				iremaningQus = 8 ;
+				iremaningQus = Constants.TotalNumberQusForLevel7 ;
 				
 				// Reads four consecutive generator slots for this boss, highest first. The
 				// expression is 7 - i + 4 * totalEnemies, so with totalEnemies = 0 and i = 0 to 3
@@ -225,7 +224,7 @@ public class EnemyNode : MonoBehaviour
 				
 				// Operation type 4 uses a separate answer container with its own prefab. The
 				// answer container is placed over the question bubble and starts hidden.
-				if( q.OperationType == 4 )
+				if( q.OperationType == (int)Constants.OperationType.kDivision )
 				{
 					questionBg = (GameObject) Instantiate(Resources.Load("Prefabs/DivQuestionContainer"));
 					answerBg = (GameObject) Instantiate(Resources.Load("Prefabs/DivAnswerContainer"));
@@ -249,13 +248,13 @@ public class EnemyNode : MonoBehaviour
 				
 				QuestionSprite qusSprite = questionBg.GetComponent<QuestionSprite>();
 				
-				if( q.OperationType == 4 )
+				if( q.OperationType == (int)Constants.OperationType.kDivision )
 				{
-					if(bonusType == 1)
+					if(bonusType == (int)Constants.BonusType.AMMO)
 					{
 						qusSprite.spriteWithFile("question_ammo_pack_bg-hd");
 					}
-					else if(bonusType == 2)
+					else if(bonusType == (int)Constants.BonusType.HEALTH)
 					{
 						qusSprite.spriteWithFile("question_health_pack_bg-hd");
 					}
@@ -271,11 +270,11 @@ public class EnemyNode : MonoBehaviour
 					arrQuestionSprite.Add( qusSprite );
 					
 					QuestionSprite ansSprite = answerBg.GetComponent<QuestionSprite>();
-					if(bonusType == 1)
+					if(bonusType == (int)Constants.BonusType.AMMO)
 					{
 						ansSprite.spriteWithFile("_question_ammo_pack_bg-hd");
 					}
-					else if(bonusType == 2)
+					else if(bonusType == (int)Constants.BonusType.HEALTH)
 					{
 						ansSprite.spriteWithFile("_question_health_pack_bg-hd");
 					}
@@ -285,10 +284,10 @@ public class EnemyNode : MonoBehaviour
 					}
 					// Cleared after the first question is stored. Only the first question of a
 					// boss records the bonus in arrQuestionType, and every later one records 0.
-					bonusType = 0;
+					bonusType = (int)Constants.BonusType.NULL;
 					
 					
-					if( q.OperationType == 4 )
+					if( q.OperationType == (int)Constants.OperationType.kDivision )
 					{
 						ansSprite.setQuestionText(q , "=");
 					}
@@ -306,11 +305,11 @@ public class EnemyNode : MonoBehaviour
 				}
 				else
 				{
-					if(bonusType == 1)
+					if(bonusType == (int)Constants.BonusType.AMMO)
 					{
 						qusSprite.spriteWithFile("_question_ammo_pack_bg-hd");
 					}
-					else if(bonusType == 2)
+					else if(bonusType == (int)Constants.BonusType.HEALTH)
 					{
 						qusSprite.spriteWithFile("_question_health_pack_bg-hd");
 					}
@@ -321,7 +320,7 @@ public class EnemyNode : MonoBehaviour
 					
 					qusSprite.setQuestionText(q);
 					arrQuestionType.Add(bonusType);
-					bonusType = 0;
+					bonusType = (int)Constants.BonusType.NULL;
 					arrCorrectAnswer.Add( q.CorrectAnswer );
 					
 					arrQuestionSprite.Add( qusSprite );
@@ -343,7 +342,7 @@ public class EnemyNode : MonoBehaviour
 			
 			GameObject answerBg = null;
 			
-			if( q.OperationType == 4 )
+			if( q.OperationType == (int)Constants.OperationType.kDivision )
 			{
 				questionBg = (GameObject) Instantiate(Resources.Load("Prefabs/DivQuestionContainer"));
 				answerBg = (GameObject) Instantiate(Resources.Load("Prefabs/DivAnswerContainer"));
@@ -367,13 +366,13 @@ public class EnemyNode : MonoBehaviour
 			}
 			QuestionSprite qusSprite = questionBg.GetComponent<QuestionSprite>();
 			
-			if( q.OperationType == 4 )
+			if( q.OperationType == (int)Constants.OperationType.kDivision )
 			{
-				if(bonusType == 1)
+				if(bonusType == (int)Constants.BonusType.AMMO)
 				{
 					qusSprite.spriteWithFile("question_ammo_pack_bg-hd");
 				}
-				else if(bonusType == 2)
+				else if(bonusType == (int)Constants.BonusType.HEALTH)
 				{
 					qusSprite.spriteWithFile("question_health_pack_bg-hd");
 				}
@@ -385,11 +384,11 @@ public class EnemyNode : MonoBehaviour
 				arrQuestionSprite.Add( qusSprite );
 				
 				QuestionSprite ansSprite = answerBg.GetComponent<QuestionSprite>();
-				if(bonusType == 1)
+				if(bonusType == (int)Constants.BonusType.AMMO)
 				{
 					ansSprite.spriteWithFile("_question_ammo_pack_bg-hd");
 				}
-				else if(bonusType == 2)
+				else if(bonusType == (int)Constants.BonusType.HEALTH)
 				{
 					ansSprite.spriteWithFile("_question_health_pack_bg-hd");
 				}
@@ -404,11 +403,11 @@ public class EnemyNode : MonoBehaviour
 			}
 			else
 			{
-				if(bonusType == 1)
+				if(bonusType == (int)Constants.BonusType.AMMO)
 				{
 					qusSprite.spriteWithFile("_question_ammo_pack_bg-hd");
 				}
-				else if(bonusType == 2)
+				else if(bonusType == (int)Constants.BonusType.HEALTH)
 				{
 					qusSprite.spriteWithFile("_question_health_pack_bg-hd");
 				}
@@ -435,7 +434,7 @@ public class EnemyNode : MonoBehaviour
 		string enemyStr = "SmallZombies/";
 		switch (enemyType) 
 		{
-		case 1:
+		case (int)enemyTuype.ZOMBIES_1:
 		{
 			{
 				enemySprite.spriteName = "zombies1_walk_1";
@@ -447,7 +446,7 @@ public class EnemyNode : MonoBehaviour
 			
 			break;
 		}
-		case 2:
+		case (int)enemyTuype.ZOMBIES_2:
 		{
 			{
 				enemySprite.spriteName = "zombies2_walk_1";
@@ -459,7 +458,7 @@ public class EnemyNode : MonoBehaviour
 			}
 			break;
 		}
-		case 3:
+		case (int)enemyTuype.ZOMBIES_3:
 		{
 			{
 				enemySprite.spriteName = "zombies3_walk_1";
@@ -471,7 +470,7 @@ public class EnemyNode : MonoBehaviour
 			}
 			break;
 		}
-		case 4:
+		case (int)enemyTuype.ZOMBIES_4:
 		{
 			{
 				enemySprite.spriteName = "zombies4_walk_1";
@@ -483,7 +482,7 @@ public class EnemyNode : MonoBehaviour
 			}
 			break;
 		}
-		case 5:
+		case (int)enemyTuype.ZOMBIES_5:
 		{
 			{
 				enemySprite.spriteName = "zombies5_walk_1";
@@ -495,7 +494,7 @@ public class EnemyNode : MonoBehaviour
 			}
 			break;
 		}
-		case 10:
+		case (int)enemyTuype.BOSS_1:
 		{
 			{
 				enemySprite.spriteName = "boss_zombies1_walk_1";
@@ -507,7 +506,7 @@ public class EnemyNode : MonoBehaviour
 			}
 			break;
 		}
-		case 20:
+		case (int)enemyTuype.BOSS_2:
 		{
 			{
 				enemySprite.spriteName = "boss_zombies2_walk_1";
@@ -519,7 +518,7 @@ public class EnemyNode : MonoBehaviour
 			}
 			break;
 		}
-		case 30:
+		case (int)enemyTuype.BOSS_3:
 		{
 			{
 				enemySprite.spriteName = "boss_zombies3_walk_1";
@@ -531,7 +530,7 @@ public class EnemyNode : MonoBehaviour
 			}
 			break;
 		}
-		case 40:
+		case (int)enemyTuype.BOSS_4:
 		{
 			{
 				enemySprite.spriteName = "boss_zombies4_walk_1";
@@ -567,7 +566,7 @@ public class EnemyNode : MonoBehaviour
 		string enemyStr = "SmallZombies/";
 		switch (enemyType) 
 		{
-		case 1:
+		case (int)enemyTuype.ZOMBIES_1:
 		{
 			{
 				enemySprite.spriteName = "zombies1_claw_1";
@@ -579,7 +578,7 @@ public class EnemyNode : MonoBehaviour
 			}
 			break;
 		}
-		case 2:
+		case (int)enemyTuype.ZOMBIES_2:
 		{
 			{
 				enemySprite.spriteName = "zombies2_claw_1";
@@ -591,7 +590,7 @@ public class EnemyNode : MonoBehaviour
 			}
 			break;
 		}
-		case 3:
+		case (int)enemyTuype.ZOMBIES_3:
 		{
 			{
 				enemySprite.spriteName = "zombies3_claw_1";
@@ -603,7 +602,7 @@ public class EnemyNode : MonoBehaviour
 			}
 			break;
 		}
-		case 4:
+		case (int)enemyTuype.ZOMBIES_4:
 		{
 			{
 				enemySprite.spriteName = "zombies4_claw_1";
@@ -615,7 +614,7 @@ public class EnemyNode : MonoBehaviour
 			}
 			break;
 		}
-		case 5:
+		case (int)enemyTuype.ZOMBIES_5:
 		{
 			{
 				enemySprite.spriteName = "zombies5_claw_1";
@@ -627,7 +626,7 @@ public class EnemyNode : MonoBehaviour
 			}
 			break;
 		}
-		case 10:
+		case (int)enemyTuype.BOSS_1:
 		{
 			{
 				enemySprite.spriteName = "boss_zombies1_attack_1";
@@ -639,7 +638,7 @@ public class EnemyNode : MonoBehaviour
 			}
 			break;
 		}
-		case 20:
+		case (int)enemyTuype.BOSS_2:
 		{
 			{
 				enemySprite.spriteName = "boss_zombies2_attack_1";
@@ -651,7 +650,7 @@ public class EnemyNode : MonoBehaviour
 			}
 			break;
 		}
-		case 30:
+		case (int)enemyTuype.BOSS_3:
 		{
 			{
 				enemySprite.spriteName = "boss_zombies3_attack_1";
@@ -663,7 +662,7 @@ public class EnemyNode : MonoBehaviour
 			}
 			break;
 		}
-		case 40:
+		case (int)enemyTuype.BOSS_4:
 		{
 			{
 				enemySprite.spriteName = "boss_zombies4_attack_1";
@@ -773,38 +772,38 @@ public class EnemyNode : MonoBehaviour
 		
 		switch (enemyType) 
 		{
-		case 1: {
+		case (int)enemyTuype.ZOMBIES_1: {
 			enemySprite.spriteName = "zombies1_cure_9";
 			enemySpriteAnimation.namePrefix = "zombies1_cure_9";
 			
 			break;
 		}
-		case 2: {
+		case (int)enemyTuype.ZOMBIES_2: {
 			enemySprite.spriteName = "zombies2_cure_9";
 			enemySpriteAnimation.namePrefix = "zombies2_cure_9";
 			
 			break;
 		}
-		case 3: {
+		case (int)enemyTuype.ZOMBIES_3: {
 			enemySprite.spriteName = "zombies3_cure_9";
 			enemySpriteAnimation.namePrefix = "zombies3_cure_9";
 			
 			break;
 		}
 			// new zombies
-		case 4: {
+		case (int)enemyTuype.ZOMBIES_4: {
 			enemySprite.spriteName = "zombies4_cure_9";
 			enemySpriteAnimation.namePrefix = "zombies4_cure_9";
 			
 			break;
 		}
-		case 5: {
+		case (int)enemyTuype.ZOMBIES_5: {
 			enemySprite.spriteName = "zombies5_cure_9";
 			enemySpriteAnimation.namePrefix = "zombies5_cure_9";
 			
 			break;
 		}
-		case 10:
+		case (int)enemyTuype.BOSS_1:
 		{
 			m_EnemyNode.GetComponentInChildren<UISlider>().gameObject.SetActive(false);
 			
@@ -830,7 +829,7 @@ public class EnemyNode : MonoBehaviour
 			
 			break;
 		}
-		case 20:
+		case (int)enemyTuype.BOSS_2:
 		{
 			m_EnemyNode.GetComponentInChildren<UISlider>().gameObject.SetActive(false);
 			
@@ -844,7 +843,7 @@ public class EnemyNode : MonoBehaviour
 			enemySpriteAnimation.namePrefix = "boss_zombies2_cure_";
 			break;
 		}
-		case 30:
+		case (int)enemyTuype.BOSS_3:
 		{
 			m_EnemyNode.GetComponentInChildren<UISlider>().gameObject.SetActive(false);
 			
@@ -858,7 +857,7 @@ public class EnemyNode : MonoBehaviour
 			enemySpriteAnimation.namePrefix = "boss_zombies3_cure_";
 			break;
 		}
-		case 40:
+		case (int)enemyTuype.BOSS_4:
 		{
 			m_EnemyNode.GetComponentInChildren<UISlider>().gameObject.SetActive(false);
 			
@@ -894,7 +893,7 @@ public class EnemyNode : MonoBehaviour
 		
 		switch (enemyType) 
 		{
-		case 1: {
+		case (int)enemyTuype.ZOMBIES_1: {
 			enemyStr += "zombies1_run";
 			enemyAtlas = Resources.Load(enemyStr, typeof(UIAtlas)) as UIAtlas;
 			enemySprite.atlas = enemyAtlas;
@@ -903,7 +902,7 @@ public class EnemyNode : MonoBehaviour
 			
 			break;
 		}
-		case 2: {
+		case (int)enemyTuype.ZOMBIES_2: {
 			enemyStr += "zombies2_run";
 			enemyAtlas = Resources.Load(enemyStr, typeof(UIAtlas)) as UIAtlas;
 			enemySprite.atlas = enemyAtlas;
@@ -912,7 +911,7 @@ public class EnemyNode : MonoBehaviour
 			
 			break;
 		}
-		case 3: {
+		case (int)enemyTuype.ZOMBIES_3: {
 			enemyStr += "zombies3_run";
 			enemyAtlas = Resources.Load(enemyStr, typeof(UIAtlas)) as UIAtlas;
 			enemySprite.atlas = enemyAtlas;
@@ -921,7 +920,7 @@ public class EnemyNode : MonoBehaviour
 			
 			break;
 		}
-		case 4: {
+		case (int)enemyTuype.ZOMBIES_4: {
 			enemyStr += "zombies4_run";
 			enemyAtlas = Resources.Load(enemyStr, typeof(UIAtlas)) as UIAtlas;
 			enemySprite.atlas = enemyAtlas;
@@ -930,7 +929,7 @@ public class EnemyNode : MonoBehaviour
 			
 			break;
 		}
-		case 5: {
+		case (int)enemyTuype.ZOMBIES_5: {
 			enemyStr += "zombies5_run";
 			enemyAtlas = Resources.Load(enemyStr, typeof(UIAtlas)) as UIAtlas;
 			enemySprite.atlas = enemyAtlas;
@@ -950,7 +949,7 @@ public class EnemyNode : MonoBehaviour
 		
 		// Path 2 enemies are flipped to face the other way and run toward +x. All other paths run
 		// toward -x. For example, a start at (300, 50) on path 1 ends at (-700, -50).
-		if ( pathIdentifier == 2 )
+		if ( pathIdentifier == Constants.kRightPathId )
 		{
 			m_EnemyNode.transform.Rotate(0, 180, 0);
 			endPos = new Vector3( m_EnemyNode.transform.localPosition.x + 1000 , m_EnemyNode.transform.localPosition.y - 100 , m_EnemyNode.transform.localPosition.z );

@@ -389,7 +389,7 @@ public class MiniGame_CountYard : MonoBehaviour
 			StartCoroutine(LableScaleAnimation(fMaxTime + 0.2f,lbl.gameObject));
 		}
 		
-		StartCoroutine(SetZombiesAni(fMaxTime + 0.3f, 0));
+		StartCoroutine(SetZombiesAni(fMaxTime + 0.3f, TYPE_WALK));
 		StartCoroutine(SpeechBubbleAni(fMaxTime + 0.8f));
 		StartCoroutine(SetFindLableText(fMaxTime + 1.3f));
 		
@@ -691,7 +691,7 @@ public class MiniGame_CountYard : MonoBehaviour
 		
 		fCorrectCount++;
 		
-		StartCoroutine( SetZombiesAni(0.0f, 1) );
+		StartCoroutine( SetZombiesAni(0.0f, TYPE_CURE) );
 		// The 2 s delay lets the cure sequence (0.8 s cure, then 0.5 s thumb, then run) play
 		// before the grid is replaced.
 		StartCoroutine( NextQustion(2.0f) );
@@ -853,7 +853,7 @@ public class MiniGame_CountYard : MonoBehaviour
 				
 				// The animations chain: cure leads to thumb after 0.8 s, and thumb leads to run
 				// after 0.5 s.
-				StartCoroutine(SetZombiesAni(0.8f, 2));
+				StartCoroutine(SetZombiesAni(0.8f, TYPE_THUMB));
 				break;
 				
 			case TYPE_THUMB:
@@ -865,7 +865,7 @@ public class MiniGame_CountYard : MonoBehaviour
 				enemySpriteAnimation.namePrefix 			= "zombies1_cure_9";
 				enemySpriteAnimation.loop 					= false;
 
-				StartCoroutine(SetZombiesAni(0.5f, 3));
+				StartCoroutine(SetZombiesAni(0.5f, TYPE_RUN));
 				break;
 			
 			case TYPE_RUN:

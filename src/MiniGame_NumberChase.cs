@@ -262,7 +262,7 @@ public class MiniGame_NumberChase : MonoBehaviour
 		for(int i=1 ; i<=MaxBlocksRow ; i++)
 		{
 			Transform trR = m_BlockContainer.transform.FindChild(i+"RowContainer");
-			for(int j=1 ; j<=10 ; j++)
+			for(int j=1 ; j<=MaxBlocksColumn ; j++)
 			{				
 				string BoxId = j<10 ? "Box0"+j : "Box"+j;
 				Transform BoxTr = trR.FindChild(BoxId) ;

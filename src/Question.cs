@@ -19,14 +19,12 @@ public class Question
 	public string getQuestionString1 ()
 	{
 		// Operands are shown as plain decimal text; a negative value keeps its minus sign.
-		string strO1 = string.Empty +Operand1;
-		return strO1;
+		return string.Empty +Operand1;
 	}
 
 	public string getQuestionString2 ()
 	{
-		string strO2 = string.Empty +Operand2 ;
-		return strO2;
+		return string.Empty +Operand2 ;
 	}
 
 	public string getQuestionOparatorString ()
@@ -34,16 +32,16 @@ public class Question
 		// Stays null for any type outside 1 to 4, so the caller gets no operator text.
 		string strOperator = null;
 		switch (OperationType) {
-		case 1:
+		case (int)Constants.OperationType.kAddition:
 			strOperator = " + ";
 			break;
-		case 2:
+		case (int)Constants.OperationType.kSubstraction:
 			strOperator = " - ";
 			break;
-		case 3:
+		case (int)Constants.OperationType.kMultiplication:
 			strOperator = " x ";
 			break;
-		case 4:
+		case (int)Constants.OperationType.kDivision:
 			strOperator = " ÷ ";
 			break;
 		}

@@ -32,7 +32,6 @@ public class QuestionGenerator
 
 	public List<QusLevel> getQuizLevelFor (int levelId, List<int> arrQuizType, int diffLevel, int limit)
 	{
-		List<QusLevel> questionSet1 = new List<QusLevel>();
 		string strQuizTypeId = string.Empty;
 		
 		for (int j=0; j<arrQuizType.Count; j++) {
@@ -45,8 +44,7 @@ public class QuestionGenerator
 		// RANDOM() reshuffles the rows on every call, and LIMIT caps how many come back. An empty
 		// arrQuizType gives "IN ()", which SQLite does not accept.
 		string sql = "select nQuestionsId, nLevelId, nQuizTypeId, nDifficultyLevel, nOperand1, nOperand2, fiStandardIdType, sPatterns from tQuestions where nLevelId = " + levelId + " and nQuizTypeId IN (" + strQuizTypeId + ")" + " and nDifficultyLevel = " + diffLevel+ " ORDER BY RANDOM() LIMIT " + limit;
-		questionSet1 = Database.ExecuteReader<List<QusLevel>> (sql, convertQuestion);
-		return questionSet1;
+		return Database.ExecuteReader<List<QusLevel>> (sql, convertQuestion);
 	}
 
 	public void getQuizLevelForQuestionsIds (Dictionary<string, int> disQuestionId)
@@ -124,14 +122,14 @@ public class QuestionGenerator
 		sumQues.difficultyLevel = aQues.difficultyLevel;
 
 
-		if (sumQues.OperationType == 1) {
+		if (sumQues.OperationType == (int)Constants.OperationType.kAddition) {
 			 sumQues.CorrectAnswer = sumQues.Operand1 + sumQues.Operand2 ;
-		} else if (sumQues.OperationType == 2) {
+		} else if (sumQues.OperationType == (int)Constants.OperationType.kSubstraction) {
 			 // The answer can be negative when Operand2 is larger, e.g. 3 - 5 gives -2.
 			 sumQues.CorrectAnswer = sumQues.Operand1 - sumQues.Operand2;
-		} else if (sumQues.OperationType == 3) {
+		} else if (sumQues.OperationType == (int)Constants.OperationType.kMultiplication) {
 			sumQues.CorrectAnswer = sumQues.Operand1 * sumQues.Operand2;
-		} else if (sumQues.OperationType == 4) {
+		} else if (sumQues.OperationType == (int)Constants.OperationType.kDivision) {
 			// Integer division truncates toward zero and throws if Operand2 is zero, e.g. 7 / 2
 			// gives 3.
 			sumQues.CorrectAnswer = sumQues.Operand1 / sumQues.Operand2;
@@ -143,8 +141,7 @@ public class QuestionGenerator
 	public int getQuestionIdAtIndex (int index)
 	{
 		// Unlike getQuestionAtIndex, this has no empty-set check and no clamp.
-		QusLevel aQues = arrQuestionSet [index];
-		return aQues.questionsId;
+		return arrQuestionSet [index].questionsId;
 	}
 
 	public float maxQuestionInLevel ()
