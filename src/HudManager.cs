@@ -382,7 +382,7 @@ public class HudManager : MonoBehaviour {
 		// count.
 		if(Settings.get().levelId == 7)
 		{
-			iOneTopBar = 1.0f/8;
+			iOneTopBar = 1.0f/Constants.TotalNumberQusForLevel7;
 		}
 		else	
 		{
@@ -495,7 +495,7 @@ public class HudManager : MonoBehaviour {
 			float[] fScaleDiffOne = new float[]{1.05f,1.04f,1.03f,1.02f,1.01f,1.0f,1.0f,0.95f,0.95f,0.9f,0.9f};
 			
 			Util.Log("iWayPoint  >> : "+iWayPoint);
-			if(iPathIdentifier == 1)
+			if(iPathIdentifier == Constants.kLeftPathId)
 			{
 				UISpriteAnimation ispriteBomb = m_LeftHand.GetComponent<UISpriteAnimation>();
 				ispriteBomb.enabled = true; 
@@ -508,7 +508,7 @@ public class HudManager : MonoBehaviour {
 				StartCoroutine(handBackAnimation(true));
 				
 			}
-			else if(iPathIdentifier == 2)
+			else if(iPathIdentifier == Constants.kRightPathId)
 			{
 				UISpriteAnimation ispriteBomb = m_RightHand.GetComponent<UISpriteAnimation>();
 				ispriteBomb.enabled = true; 
@@ -644,7 +644,7 @@ public class HudManager : MonoBehaviour {
 				foreach (GameObject item in InGameManager_Script.arrEnemyNode)
 				{
 					EnemyNode itemEnemyNode = item.GetComponent<EnemyNode>();
-					if(itemEnemyNode.bonusType == 1)
+					if(itemEnemyNode.bonusType == (int)Constants.BonusType.AMMO)
 					{
 						isAmmoBonusZombieAtty = true;
 						break;
@@ -670,7 +670,7 @@ public class HudManager : MonoBehaviour {
 				foreach (GameObject item in InGameManager_Script.arrEnemyNode)
 				{
 					EnemyNode itemEnemyNode = item.GetComponent<EnemyNode>();
-					if(itemEnemyNode.bonusType == 2)
+					if(itemEnemyNode.bonusType == (int)Constants.BonusType.HEALTH)
 					{
 						isHealthBonusZombieAtty = true;
 						break;
@@ -703,7 +703,7 @@ public class HudManager : MonoBehaviour {
 				
 				// Enemy types 10, 20, 30 and 40 are bosses. A live boss takes the whole shot and
 				// stops the normal loop, even if other enemies come later in the list.
-				if( (itemEnemyNode.enemyType == 10 || itemEnemyNode.enemyType == 20|| itemEnemyNode.enemyType == 40 || itemEnemyNode.enemyType == 30) && itemEnemyNode.isEnemyDei == false)
+				if( (itemEnemyNode.enemyType == (int)EnemyNode.enemyTuype.BOSS_1 || itemEnemyNode.enemyType == (int)EnemyNode.enemyTuype.BOSS_2|| itemEnemyNode.enemyType == (int)EnemyNode.enemyTuype.BOSS_4 || itemEnemyNode.enemyType == (int)EnemyNode.enemyTuype.BOSS_3) && itemEnemyNode.isEnemyDei == false)
 				{
 					checkCorrectAnsForBossZombies(item);
 					return;
@@ -715,7 +715,7 @@ public class HudManager : MonoBehaviour {
 					
 					// A correct answer only cures with at least one shot left. Report replays and
 					// bonus zombies bypass this.
-					if(getAmmo() >= iOneAmmo || LocalStorage.Instance.GetBool("PLAY_GAME_FROM_REPORT") || itemEnemyNode.bonusType == 1 || itemEnemyNode.bonusType == 2)
+					if(getAmmo() >= iOneAmmo || LocalStorage.Instance.GetBool("PLAY_GAME_FROM_REPORT") || itemEnemyNode.bonusType == (int)Constants.BonusType.AMMO || itemEnemyNode.bonusType == (int)Constants.BonusType.HEALTH)
 					{
 						QuestionSprite answerFontSprite_Script = null;
 				
@@ -771,7 +771,7 @@ public class HudManager : MonoBehaviour {
 						
 						startHandAnimation(itemEnemyNode.pathIdentifier, itemEnemyNode.curWayPoint, false, -1);
 						
-						if(itemEnemyNode.bonusType != 0)
+						if(itemEnemyNode.bonusType != (int)Constants.BonusType.NULL)
 						{
 							Vector3 v3AmmoPackPos = new Vector3((answerFontSprite_Script.questionSpriteBg.transform.localPosition.x +  itemEnemyNode.transform.localPosition.x)
 													,(answerFontSprite_Script.questionSpriteBg.transform.localPosition.y + itemEnemyNode.transform.localPosition.y)
@@ -807,10 +807,10 @@ public class HudManager : MonoBehaviour {
 			{
 				// A wrong answer is logged against the first enemy in the list only, whichever one
 				// the player meant.
-				EnemyNode itemEnemyNodeing = InGameManager_Script.arrEnemyNode[0].GetComponent<EnemyNode>();
-				QuestionSprite questionSprite = itemEnemyNodeing.arrQuestionSprite[0];
+				EnemyNode firstEnemyNode = InGameManager_Script.arrEnemyNode[0].GetComponent<EnemyNode>();
+				QuestionSprite questionSprite = firstEnemyNode.arrQuestionSprite[0];
 			
-				InCorrectQuestionStats(questionSprite, itemEnemyNodeing.correctAnswer);
+				InCorrectQuestionStats(questionSprite, firstEnemyNode.correctAnswer);
 			}
 			
 			
@@ -937,7 +937,7 @@ public class HudManager : MonoBehaviour {
 		
 		QuestionSprite QuestionSprite_Script = null;
 		
-		for(int i = 0 ; i< 4;i++)
+		for(int i = 0 ; i< Constants.MaxNumberQusForBoss;i++)
 		{
 			// With no ammo, only bonus slots (type 1 for ammo, 2 for health) can be answered.
 			// Plain slots are skipped.
@@ -1107,7 +1107,7 @@ public class HudManager : MonoBehaviour {
 			noWrongQuestions ++;
 			
 			//send stats
-			for(int i = 0 ; i< 4;i++)
+			for(int i = 0 ; i< Constants.MaxNumberQusForBoss;i++)
 			{
 				// A wrong boss answer shows in red on every open slot, and a wrong stat is logged
 				// for each slot.
@@ -1156,7 +1156,7 @@ public class HudManager : MonoBehaviour {
 	/// </summary>
 	IEnumerator generatingAddQusForBoss(GameObject goBoss, int index)
 	{
-		int iQusIndex = goBoss.GetComponent<EnemyNode>().iremaningQus - 4;
+		int iQusIndex = goBoss.GetComponent<EnemyNode>().iremaningQus - Constants.MaxNumberQusForBoss;
 		yield return new WaitForSeconds(1.3f);
 
 		EnemyNode nodeBoss = goBoss.GetComponent<EnemyNode>();
@@ -1217,16 +1217,15 @@ public class HudManager : MonoBehaviour {
 			{
 				// Random.Range with integers excludes the upper bound, so this picks 1 (ammo) or 2
 				// (health) with equal chance.
-				int random = UnityEngine.Random.Range(1, 3);
-				iQusType =  random;
+				iQusType =  UnityEngine.Random.Range(1, 3);
 			}
 			else if(health <= iOneHealth*2)
 			{
-				iQusType = 2;
+				iQusType = (int)Constants.BonusType.HEALTH;
 			}
 			else if(getAmmo() < fNeedAmmo)
 			{
-				iQusType = 1;
+				iQusType = (int)Constants.BonusType.AMMO;
 			}
 			else
 			{
@@ -1319,7 +1318,7 @@ public class HudManager : MonoBehaviour {
 	/// </summary>
 	private IEnumerator ammoHealthPackAnim(int bonusType, Vector3 v3Pos, Vector3 v3Scale)
 	{
-		if(bonusType != 0)
+		if(bonusType != (int)Constants.BonusType.NULL)
 		{
 			yield return new WaitForSeconds(0.2f);
 		
@@ -1327,7 +1326,7 @@ public class HudManager : MonoBehaviour {
 		
 			UISprite ammoHealthSprite = m_AmmoHealth_Pack.GetComponent<UISprite>();
 		
-			if(bonusType == 1)
+			if(bonusType == (int)Constants.BonusType.AMMO)
 			{	
 				ammoHealthSprite.spriteName = "ammo_pack";
 			}
@@ -1342,7 +1341,7 @@ public class HudManager : MonoBehaviour {
 		
 			Vector3 posTo;
 		
-			if(bonusType == 1)
+			if(bonusType == (int)Constants.BonusType.AMMO)
 			{	
 				// The ammo target is the ammo bar's position inside the HUD, nudged up by the
 				// aspect difference. z of -2 keeps the pack in front.
@@ -1407,7 +1406,7 @@ public class HudManager : MonoBehaviour {
 			yield return new WaitForSeconds(1.0f);
 		
 		
-			if(bonusType == 1)
+			if(bonusType == (int)Constants.BonusType.AMMO)
 			{
 				// Ammo and health are granted only after the pack has finished flying and
 				// shrinking, about 3.4 seconds after the cure. The warnings stay on until then.
@@ -1455,10 +1454,10 @@ public class HudManager : MonoBehaviour {
 			{
 				EnemyNode itemEnemyNode = item.GetComponent<EnemyNode>();
 				
-				if((itemEnemyNode.enemyType == 10 || itemEnemyNode.enemyType == 20|| itemEnemyNode.enemyType == 40 || itemEnemyNode.enemyType == 30))
+				if((itemEnemyNode.enemyType == (int)EnemyNode.enemyTuype.BOSS_1 || itemEnemyNode.enemyType == (int)EnemyNode.enemyTuype.BOSS_2|| itemEnemyNode.enemyType == (int)EnemyNode.enemyTuype.BOSS_4 || itemEnemyNode.enemyType == (int)EnemyNode.enemyTuype.BOSS_3))
 				{
 					
-					for(int i= 0 ; i < 4 ; i++)
+					for(int i= 0 ; i < Constants.MaxNumberQusForBoss ; i++)
 					{
 						// In world 4 the boss shows answers on a separate sprite, so restoring
 						// means swapping the sprites back instead of blanking the text.
@@ -1534,9 +1533,9 @@ public class HudManager : MonoBehaviour {
 				{
 					EnemyNode itemEnemyNode = item.GetComponent<EnemyNode>();
 					
-					if((itemEnemyNode.enemyType == 10 || itemEnemyNode.enemyType == 20|| itemEnemyNode.enemyType == 40 || itemEnemyNode.enemyType == 30))
+					if((itemEnemyNode.enemyType == (int)EnemyNode.enemyTuype.BOSS_1 || itemEnemyNode.enemyType == (int)EnemyNode.enemyTuype.BOSS_2|| itemEnemyNode.enemyType == (int)EnemyNode.enemyTuype.BOSS_4 || itemEnemyNode.enemyType == (int)EnemyNode.enemyTuype.BOSS_3))
 					{
-						for(int i= 0 ; i < 4 ; i++)
+						for(int i= 0 ; i < Constants.MaxNumberQusForBoss ; i++)
 						{
 							if(itemEnemyNode.arrCorrectAnswer[i] != -1)
 							{
@@ -1675,7 +1674,7 @@ public class HudManager : MonoBehaviour {
 		// Code 20 (no ammo) wins over code 19 (low ammo). Both are skipped once no zombies remain.
 		if(AmmoSlider.sliderValue <= 0 && InGameManager_Script.remainingZombiesCount > 0)
 		{
-			startWarningAnimation(20);
+			startWarningAnimation(Constants.kNoAmmoWarningLargeTag);
 		}
 		else if(Settings.get().levelId == 7)
 		{
@@ -1686,14 +1685,14 @@ public class HudManager : MonoBehaviour {
 				// 10 questions give iOneAmmo = 1/12. With 6 zombies left, fNeedAmmo = 0.5.
 				float fNeedAmmo = iOneAmmo*InGameManager_Script.remainingZombiesCount;
 				if(getAmmo() < fNeedAmmo)
-					startWarningAnimation(19);
+					startWarningAnimation(Constants.kAmmoWarningLargeTag);
 			}
 		}
 		else if(InGameManager_Script.arrEnemyNode.Count > 0)
 		{
 			float fNeedAmmo = iOneAmmo*InGameManager_Script.remainingZombiesCount;
 			if(getAmmo() < fNeedAmmo)
-				startWarningAnimation(19);
+				startWarningAnimation(Constants.kAmmoWarningLargeTag);
 		}
 	}
 	/// <summary>
@@ -1704,7 +1703,7 @@ public class HudManager : MonoBehaviour {
 		
 		AmmoSlider.sliderValue = ammo;
 		
-		stopWarningAnimation(19);
+		stopWarningAnimation(Constants.kAmmoWarningLargeTag);
 		
 	}
 	/// <summary>
@@ -1715,7 +1714,7 @@ public class HudManager : MonoBehaviour {
 		
 		HealthSlider.sliderValue = intval;
 		
-		stopWarningAnimation(18);
+		stopWarningAnimation(Constants.kHealthWarningLargeTag);
 		
 	}
 	
@@ -1731,10 +1730,10 @@ public class HudManager : MonoBehaviour {
 		{
 			switch(pathId)
 			{
-			case 1:
+			case Constants.kLeftPathId:
 				m_Glass_Damage_1.SetActive(true);
 				break;
-			case 2:
+			case Constants.kRightPathId:
 				m_Glass_Damage_2.SetActive(true);
 				break;
 			}
@@ -1744,7 +1743,7 @@ public class HudManager : MonoBehaviour {
 		// first hit.
 		if(HealthSlider.sliderValue <= iOneHealth*2)
 		{
-			startWarningAnimation(18);
+			startWarningAnimation(Constants.kHealthWarningLargeTag);
 		}
 		
 	}
@@ -1771,8 +1770,7 @@ public class HudManager : MonoBehaviour {
 	/// </summary>
 	private void collectAmmo(){
 		AmmoSlider.sliderValue = 1;
-		float remainingZombiesz = InGameManager_Script.remainingZombiesCount;
-		increaseAmmoBy(remainingZombiesz*iOneAmmo);
+		increaseAmmoBy(InGameManager_Script.remainingZombiesCount*iOneAmmo);
 	}
 	
 	private void collectHealth(){
@@ -1788,17 +1786,17 @@ public class HudManager : MonoBehaviour {
 		
 		switch(warningType)
 		{
-		case 18:
+		case Constants.kHealthWarningLargeTag:
 			m_Low_Health.SetActive(true);
 			sprite = m_Low_Health.GetComponent<UISpriteAnimation>();
 			sprite.namePrefix = "Low_health_large_";
 			break;
-		case 20:
+		case Constants.kNoAmmoWarningLargeTag:
 			m_Low_Ammo.SetActive(true);
 			sprite = m_Low_Ammo.GetComponent<UISpriteAnimation>();
 			sprite.namePrefix = "No_Ammo_";
 			break;
-		case 19:
+		case Constants.kAmmoWarningLargeTag:
 			m_Low_Ammo.SetActive(true);
 			sprite = m_Low_Ammo.GetComponent<UISpriteAnimation>();
 			sprite.namePrefix = "Low_ammo_large_";
@@ -1809,12 +1807,12 @@ public class HudManager : MonoBehaviour {
 	private void stopWarningAnimation(int warningType){
 		switch(warningType)
 		{
-		case 19:
-		case 20:
+		case Constants.kAmmoWarningLargeTag:
+		case Constants.kNoAmmoWarningLargeTag:
 			m_Low_Ammo.SetActive(false);
 			isLowAmmoWarningOn = false;
 			break;
-		case 18:
+		case Constants.kHealthWarningLargeTag:
 			m_Low_Health.SetActive(false);
 			isLowHealthWarningOn = false;
 			m_Glass_Damage_1.SetActive(false);
@@ -1833,10 +1831,10 @@ public class HudManager : MonoBehaviour {
 		// levelButtonTap, which returns to the stored report scene.
 		if(LocalStorage.Instance.GetBool("PLAY_GAME_FROM_REPORT"))
 		{
-			UIImageButton imph = m_LevelButton.GetComponent<UIImageButton>();
-			imph.normalSprite = "repost_button";
-			imph.hoverSprite = "repost_button";
-			imph.pressedSprite = "repost_button_pressed";
+			UIImageButton levelImageButton = m_LevelButton.GetComponent<UIImageButton>();
+			levelImageButton.normalSprite = "repost_button";
+			levelImageButton.hoverSprite = "repost_button";
+			levelImageButton.pressedSprite = "repost_button_pressed";
 		}
 		
 		m_PauseContainer.SetActive(true);
@@ -1910,7 +1908,7 @@ public class HudManager : MonoBehaviour {
 		InGameManager_Script.arrEnemyNode.Clear();
 		
 		
-		GameObject goGameOverContainer = ((GameObject)Instantiate(Resources.Load("Prefabs/LevelCompleteContainer"))) as GameObject;
+		GameObject goGameOverContainer = (GameObject)Instantiate(Resources.Load("Prefabs/LevelCompleteContainer"));
 		goGameOverContainer.transform.parent = TrParent;
 		goGameOverContainer.transform.localPosition = new Vector3(0,35,-4);
 		goGameOverContainer.transform.localScale = new Vector3(1,1,1);
@@ -2108,7 +2106,7 @@ public class HudManager : MonoBehaviour {
 		{
 			GameObject go = null;
 			
-			if(Settings.get().difficultyId == 1)
+			if(Settings.get().difficultyId == (int)Constants.DifficultyLevel.kLevelEasy)
 			{
 				if(Settings.get().levelId == 4 || Settings.get().levelId == 5 || Settings.get().levelId == 6)
 				{
@@ -2117,7 +2115,7 @@ public class HudManager : MonoBehaviour {
 				}
 			}
 			
-			if(Settings.get().difficultyId == 2)
+			if(Settings.get().difficultyId == (int)Constants.DifficultyLevel.kLevelMedium)
 			{
 				if(Settings.get().levelId == 1 || Settings.get().levelId == 2 || Settings.get().levelId == 3)
 				{
@@ -2126,7 +2124,7 @@ public class HudManager : MonoBehaviour {
 				}
 			}
 			
-			if(Settings.get().difficultyId == 3)
+			if(Settings.get().difficultyId == (int)Constants.DifficultyLevel.kLevelHard)
 			{
 				if(Settings.get().levelId == 1 || Settings.get().levelId == 2 || Settings.get().levelId == 3)
 				{

@@ -117,10 +117,10 @@ public class InGameManager : MonoBehaviour
 					
 		string _flurryParam = GameEvents.flurryParamStringForDict(param);
 		
-		Dictionary<string, string>	articleParams = 	new Dictionary<string, string>{
+		Dictionary<string, string>	flurryParams = 	new Dictionary<string, string>{
 			{"PP", _flurryParam},
 		};
-		GameEvents.logFlurryEventWithParams("MvZ_LEVEL_START", articleParams);	
+		GameEvents.logFlurryEventWithParams("MvZ_LEVEL_START", flurryParams);	
 	
 		Util.Log("[-- reSetInGame --] 4");
 		
@@ -235,16 +235,16 @@ public class InGameManager : MonoBehaviour
 					// The wave is spent and ammo is gone. If no living enemy carries an ammo bonus
 					// (bonusType 1), the player can no longer refill, so the level ends.
 					if(DataModel.getModel().wave.totalEnemies <= 0 && HudManager_Script.getAmmo() <= 0) {
-						bool isAllOneAPlus = true;
+						bool noAmmoBonusAlive = true;
 						foreach(GameObject go in arrEnemyNode){
-							EnemyNode enemyNode 		= go.GetComponent<EnemyNode>() as EnemyNode;
-							if(enemyNode.bonusType == 1) {
-								isAllOneAPlus = false;
+							EnemyNode enemyNode 		= go.GetComponent<EnemyNode>();
+							if(enemyNode.bonusType == (int)Constants.BonusType.AMMO) {
+								noAmmoBonusAlive = false;
 								break;
 							}
 						}
 
-						if(isAllOneAPlus == true) {
+						if(noAmmoBonusAlive == true) {
 							Util.Log("----Messeges.GAME_OVER 2222222");
 							HudManager_Script.showGameOverScreen(false, transform);
 							isGameOver = true;
@@ -263,7 +263,7 @@ public class InGameManager : MonoBehaviour
 						bool isNonePlus = true;
 						if(arrEnemyNode.Count <= 0)	return;
 						
-						EnemyNode enemyNode = arrEnemyNode[0].GetComponent<EnemyNode>() as EnemyNode;
+						EnemyNode enemyNode = arrEnemyNode[0].GetComponent<EnemyNode>();
 						
 						// Checks the first four question slots of the single enemy. If all are 0,
 						// nothing it carries can refill ammo.
@@ -375,7 +375,7 @@ public class InGameManager : MonoBehaviour
 		wave.initWithValues(iTotalEnemies, enemyTypes, enemiesPattern, arrQuizTypes);
 		
 		// Level 7 always asks for 8 questions, whatever the wave size.
-		QuestionGenerator.getInstance().intializeWithLevel(iQuizLevel, wave.arrQizType, Settings.get().difficultyId, Settings.get().levelId == 7 ? 8 : wave.totalEnemies);
+		QuestionGenerator.getInstance().intializeWithLevel(iQuizLevel, wave.arrQizType, Settings.get().difficultyId, Settings.get().levelId == 7 ? Constants.TotalNumberQusForLevel7 : wave.totalEnemies);
 		
 		model.wave 						=	wave;
 		
@@ -389,8 +389,7 @@ public class InGameManager : MonoBehaviour
 		
 		for (int i=0; i<2; ++i) {
 			// Picks two enemy types, each 1..4.
-			int  type	=	Random.Range(1, 5);			
-			enemyTypes.Add(type);	
+			enemyTypes.Add(Random.Range(1, 5));	
 		}
 		
 		for (int i=0; i<iTotalEnemies; ++i) {
@@ -414,8 +413,7 @@ public class InGameManager : MonoBehaviour
 	
 	
 	Wave getCurrentWave(){
-		DataModel model 				= 	DataModel.getModel();
-		return model.wave;
+		return DataModel.getModel().wave;
 	}
 
 	void addEnemy(){
@@ -428,7 +426,7 @@ public class InGameManager : MonoBehaviour
 		// totalEnemies is at most arrEnemiesPattern.Count.
 		wave.enemyType = wave.arrEnemiesPattern[wave.totalEnemies-1];
 		
-		int pathId						= 	1;
+		int pathId						= 	Constants.kLeftPathId;
 		
 		int currNoOfEnemsiesPath0 		= 	0;
 		int currNoOfEnemsiesPath1		= 	0;
@@ -437,7 +435,7 @@ public class InGameManager : MonoBehaviour
 			GameObject enemyObject 		= 	arrEnemyNode[i];
 			
 			if(enemyObject != null) {
-				EnemyNode enemyNode 	= 	enemyObject.GetComponent<EnemyNode>() as EnemyNode;
+				EnemyNode enemyNode 	= 	enemyObject.GetComponent<EnemyNode>();
 
 				if(enemyNode.bIsRightEnemy == true) {
 					currNoOfEnemsiesPath1++;
@@ -459,47 +457,46 @@ public class InGameManager : MonoBehaviour
 		// isRight is flipped after it is read. The value passed below is therefore the opposite of
 		// the path just chosen.
 		if(isRight == true) {
-			pathId						=	2;	
+			pathId						=	Constants.kRightPathId;	
 			isRight						=	false;
 			isFirstEntryPointPath1		=	false;
 			isFirstEntry 				= 	true;
 		} else {
-			pathId						=	1;			
+			pathId						=	Constants.kLeftPathId;			
 			isRight						=	true;
 			isFirstEntryPointPath2		=	false;
 			isFirstEntry 				= 	true;
 		}	
 		
-		int bonusType					= 	0;
+		int bonusType					= 	(int)Constants.BonusType.NULL;
 		
-		bool isAllOneAPlus				=	true;
+		bool noBonusEnemyAlive				=	true;
 		foreach(GameObject enemyObject in arrEnemyNode){
-			EnemyNode enemyNode 		= 	enemyObject.GetComponent<EnemyNode>() as EnemyNode;
-			if(enemyNode.bonusType == 1 || enemyNode.bonusType == 2) {
-				isAllOneAPlus			=	false;
+			EnemyNode enemyNode 		= 	enemyObject.GetComponent<EnemyNode>();
+			if(enemyNode.bonusType == (int)Constants.BonusType.AMMO || enemyNode.bonusType == (int)Constants.BonusType.HEALTH) {
+				noBonusEnemyAlive			=	false;
 				break;
 			}
 		}
 		
 		// A bonus is rolled only when no living enemy already carries bonus 1 or 2, so at most one
 		// bonus enemy is alive at a time.
-		if(isAllOneAPlus) {
+		if(noBonusEnemyAlive) {
 			
 			float playerHealth 			=	HudManager_Script.getHealth();
 			// Ammo needed to clear the level. For example, iOneAmmo 1 × 5 remaining enemies = 5,
 			// so holding 4 counts as short.
-			float playerAmmo 			=	HudManager_Script.iOneAmmo * remainingZombiesCount;
+			float neededAmmo 			=	HudManager_Script.iOneAmmo * remainingZombiesCount;
 			
 			// Health at or below two hits, together with short ammo, gives a random bonus of 1 or
 			// 2 (the int Random.Range max is exclusive). Low health alone gives 2, and short ammo
 			// alone gives 1.
-			if(playerHealth <= (HudManager_Script.iOneHealth * 2) && HudManager_Script.getAmmo() < playerAmmo) {
-				int randomBonusType 	= 	Random.Range(1, 3);
-				bonusType 				= 	randomBonusType;
+			if(playerHealth <= (HudManager_Script.iOneHealth * 2) && HudManager_Script.getAmmo() < neededAmmo) {
+				bonusType 				= 	Random.Range(1, 3);
 			} else if( playerHealth <= (HudManager_Script.iOneHealth * 2) ) {
-				bonusType 				= 	2;
-			} else if( HudManager_Script.getAmmo() < playerAmmo) {
-				bonusType 				= 	1;
+				bonusType 				= 	(int)Constants.BonusType.HEALTH;
+			} else if( HudManager_Script.getAmmo() < neededAmmo) {
+				bonusType 				= 	(int)Constants.BonusType.AMMO;
 			}
 		}
 		
@@ -508,9 +505,9 @@ public class InGameManager : MonoBehaviour
 		// EnemyNode0.
 		wave.totalEnemies--;
 
-		int currentAnswer 				= 	 0;		
+		int startWayPoint 				= 	 0;		
 		
-		if( bonusType == 2) {
+		if( bonusType == (int)Constants.BonusType.HEALTH) {
 					
 			if(bIsOpenOverLay3 == -1) {
 				// The tutorial for bonus 2 waits 1 s. showOverLay3 cancels other pending calls, so
@@ -526,7 +523,7 @@ public class InGameManager : MonoBehaviour
 		// The enemy starts at zero scale and pops in over 0.1 s. Its real scale is set from the
 		// waypoint below.
 		oneEnemy.transform.localScale = Vector3.zero;
-		TweenScale enemyAnim = oneEnemy.GetComponent<TweenScale>() as TweenScale;
+		TweenScale enemyAnim = oneEnemy.GetComponent<TweenScale>();
 		enemyAnim.Reset();
 		enemyAnim.duration = 0.1f;
 		enemyAnim.from = Vector3.zero;
@@ -535,7 +532,7 @@ public class InGameManager : MonoBehaviour
 		
 		
 		oneEnemy.name 					= 	"EnemyNode"+wave.totalEnemies;
-		oneEnemy.gameObject.GetComponent<EnemyNode>().initializeEnemyNode(pathId, wave, currentAnswer, bonusType, isRight && isFirstEntry == true);
+		oneEnemy.gameObject.GetComponent<EnemyNode>().initializeEnemyNode(pathId, wave, startWayPoint, bonusType, isRight && isFirstEntry == true);
 		oneEnemy.transform.parent 		= 	ParentOfEnemyNode.transform;
 		WayPoint wayPoint 				= 	oneEnemy.gameObject.GetComponent<EnemyNode>().getCurrentWayPoint();
 		oneEnemy.transform.localPosition = 	wayPoint.position;
@@ -547,7 +544,7 @@ public class InGameManager : MonoBehaviour
 	void followPath(GameObject go){
 		if(go == null) return;
 		
-		EnemyNode enemy = go.GetComponent<EnemyNode>() as EnemyNode;
+		EnemyNode enemy = go.GetComponent<EnemyNode>();
 		if(enemy == null || enemy.isEnemyDei == true) return;
 		
 		WayPoint wayPoint = enemy.getNextWayPoint();			
@@ -562,7 +559,7 @@ public class InGameManager : MonoBehaviour
 			
 			// Types 10/20/30/40 move only in y and z, with x pinned to 0. The same rule applies on
 			// the way back and decides claw-then-return instead of removal at the path end.
-			if( enemy.enemyType == 10 || enemy.enemyType == 20 || enemy.enemyType == 30 || enemy.enemyType == 40 ) {
+			if( enemy.enemyType == (int)EnemyNode.enemyTuype.BOSS_1 || enemy.enemyType == (int)EnemyNode.enemyTuype.BOSS_2 || enemy.enemyType == (int)EnemyNode.enemyTuype.BOSS_3 || enemy.enemyType == (int)EnemyNode.enemyTuype.BOSS_4 ) {
 				posFrom = new Vector3(0, go.transform.localPosition.y, go.transform.localPosition.z);
 				posTo = new Vector3(0, wayPoint.position.y,wayPoint.position.z );
 			}
@@ -573,7 +570,7 @@ public class InGameManager : MonoBehaviour
 			
 			float time = 3.0f;
 
-			TweenPosition posTween = go.GetComponent<TweenPosition>() as TweenPosition;
+			TweenPosition posTween = go.GetComponent<TweenPosition>();
 			posTween.Reset();
 			posTween.duration = time;
 			posTween.from = posFrom;
@@ -583,7 +580,7 @@ public class InGameManager : MonoBehaviour
 			Vector3 scaleFrom = go.transform.localScale;
 			Vector3 targetScale = wayPoint.scaleFactor;
 			
-			TweenScale scaleTween = go.GetComponent<TweenScale>() as TweenScale;
+			TweenScale scaleTween = go.GetComponent<TweenScale>();
 			scaleTween.Reset();
 			scaleTween.duration = time;
 			scaleTween.from = scaleFrom;
@@ -598,7 +595,7 @@ public class InGameManager : MonoBehaviour
 			StartCoroutine(IEnumeratorFollow(time,go));				
 		} else {	
 			
-			if( enemy.enemyType == 10 || enemy.enemyType == 20 || enemy.enemyType == 30 || enemy.enemyType == 40 ) {
+			if( enemy.enemyType == (int)EnemyNode.enemyTuype.BOSS_1 || enemy.enemyType == (int)EnemyNode.enemyTuype.BOSS_2 || enemy.enemyType == (int)EnemyNode.enemyTuype.BOSS_3 || enemy.enemyType == (int)EnemyNode.enemyTuype.BOSS_4 ) {
 				// On boss icon reached and then back to the begining	
 				StartCoroutine(ShowClawAnimForBoss(go));
 			} else {
@@ -617,7 +614,7 @@ public class InGameManager : MonoBehaviour
 	void FollowBackPath(GameObject go){
 		if(go == null)	return;
 
-		EnemyNode enemy 		= 	go.GetComponent<EnemyNode>() as EnemyNode;
+		EnemyNode enemy 		= 	go.GetComponent<EnemyNode>();
 		if(enemy == null || enemy.isEnemyDei == true) 	return;
 		
 		WayPoint wayPoint 		= 	enemy.getPrevWayPoint();			
@@ -629,7 +626,7 @@ public class InGameManager : MonoBehaviour
 			Vector3 posFrom 	= 	go.transform.localPosition;
 			Vector3 posTo 		= 	wayPoint.position;
 			
-			if( enemy.enemyType == 10 || enemy.enemyType == 20 || enemy.enemyType == 30 || enemy.enemyType == 40 ) {
+			if( enemy.enemyType == (int)EnemyNode.enemyTuype.BOSS_1 || enemy.enemyType == (int)EnemyNode.enemyTuype.BOSS_2 || enemy.enemyType == (int)EnemyNode.enemyTuype.BOSS_3 || enemy.enemyType == (int)EnemyNode.enemyTuype.BOSS_4 ) {
 				posFrom 		= 	new Vector3(0, go.transform.localPosition.y, go.transform.localPosition.z);
 				posTo 			= 	new Vector3(0, wayPoint.position.y,wayPoint.position.z);
 			}
@@ -637,7 +634,7 @@ public class InGameManager : MonoBehaviour
 			float currDist 		= 	Vector3.Distance(go.transform.localPosition, posTo);
 			float time 			= 	0.5f;
 
-			TweenPosition posTween = go.GetComponent<TweenPosition>() as TweenPosition;
+			TweenPosition posTween = go.GetComponent<TweenPosition>();
 			posTween.Reset();
 			posTween.duration = time;
 			posTween.from = posFrom;
@@ -648,7 +645,7 @@ public class InGameManager : MonoBehaviour
 			Vector3 scaleFrom = go.transform.localScale;
 			Vector3 targetScale = wayPoint.scaleFactor;
 			
-			TweenScale scaleTween = go.GetComponent<TweenScale>() as TweenScale;
+			TweenScale scaleTween = go.GetComponent<TweenScale>();
 			scaleTween.Reset();
 			scaleTween.duration = time;
 			scaleTween.from = scaleFrom;
@@ -716,12 +713,12 @@ public class InGameManager : MonoBehaviour
 	
 	
 	IEnumerator ShowClawAnim(GameObject go) {
-		EnemyNode enemyNode 			= 	go.GetComponent<EnemyNode>() as EnemyNode;
+		EnemyNode enemyNode 			= 	go.GetComponent<EnemyNode>();
 		enemyNode.setClawAnimation();			
 		StartCoroutine(showShakeEffect());	
 		
 		
-		QuestionSprite questionSpriteForStats 	= enemyNode.arrQuestionSprite[0] as QuestionSprite;
+		QuestionSprite questionSpriteForStats 	= enemyNode.arrQuestionSprite[0];
 		HudManager_Script.InCorrectQuestionStats(questionSpriteForStats, enemyNode.correctAnswer);
 		
 		yield return new WaitForSeconds(0.7f); 
@@ -733,13 +730,13 @@ public class InGameManager : MonoBehaviour
 	
 	IEnumerator ShowClawAnimForBoss(GameObject go) {
 		
-		EnemyNode enemyNode 			= 	go.GetComponent<EnemyNode>() as EnemyNode;
+		EnemyNode enemyNode 			= 	go.GetComponent<EnemyNode>();
 		enemyNode.setClawAnimation();
 		StartCoroutine(showShakeEffect());
 			
 		yield return new WaitForSeconds(0.7f);
 		
-		enemyNode 						= 	go.GetComponent<EnemyNode>() as EnemyNode;
+		enemyNode 						= 	go.GetComponent<EnemyNode>();
 		HudManager_Script.reduceHealthBy(HudManager_Script.iOneHealth, enemyNode.pathIdentifier);	
 
 		enemyNode.initWithTextureEnemyType();				
@@ -794,21 +791,21 @@ public class InGameManager : MonoBehaviour
 			m_LblDifficulty.text	= difficulty[Settings.get().difficultyId - 1];		
 			
 			
-			TweenAlpha alpha = m_LblWorld.gameObject.GetComponent<TweenAlpha>() as TweenAlpha;
+			TweenAlpha alpha = m_LblWorld.gameObject.GetComponent<TweenAlpha>();
 			alpha.Reset();
 			alpha.from = 1f;
 			alpha.to = 0f;
 			alpha.duration = 3.5f;
 			alpha.Play(true);
 			
-			TweenAlpha alpha2 = m_LblLevel.gameObject.GetComponent<TweenAlpha>() as TweenAlpha;
+			TweenAlpha alpha2 = m_LblLevel.gameObject.GetComponent<TweenAlpha>();
 			alpha2.Reset();
 			alpha2.from = 1f;
 			alpha2.to = 0f;
 			alpha2.duration = 3.5f;
 			alpha2.Play(true);
 			
-			TweenAlpha alpha3 = m_LblDifficulty.gameObject.GetComponent<TweenAlpha>() as TweenAlpha;
+			TweenAlpha alpha3 = m_LblDifficulty.gameObject.GetComponent<TweenAlpha>();
 			alpha3.Reset();
 			alpha3.from = 1f;
 			alpha3.to = 0f;
