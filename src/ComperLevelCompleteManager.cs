@@ -77,8 +77,8 @@ public class ComperLevelCompleteManager : MonoBehaviour {
 	/// 4 of 10 fails.
 	/// </summary>
 	public void initAndShowLevelCompleteScreenForRePlay(bool isDead,int noCorrectQuestions) {
-		UISprite userSprite = m_NextLevelButton.GetComponentInChildren<UISprite> ();
-		userSprite.spriteName = "repost_button";
+		UISprite nextButtonSprite = m_NextLevelButton.GetComponentInChildren<UISprite> ();
+		nextButtonSprite.spriteName = "repost_button";
 		m_Congratulation.SetActive(false);
 		// Handlers are added with +=, so calling this twice on one object runs each tap twice.
 		UIEventListener.Get(m_NextLevelButton).onClick += new UIEventListener.VoidDelegate((go)=>GotoReportSceneScreenButtonTap(go));

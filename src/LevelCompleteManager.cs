@@ -130,7 +130,7 @@ public class LevelCompleteManager : MonoBehaviour
 
 			// Level 7 on difficulty 3 is the last level of a world; the world banner shows only
 			// once the database marks the whole world complete.
-			if (levelId == 7 && diffifulaty == 3 && DataBaseModel.getInstance ().isWorldCompleteForWorldId (worldId)) {
+			if (levelId == 7 && diffifulaty == (int)Constants.DifficultyLevel.kLevelHard && DataBaseModel.getInstance ().isWorldCompleteForWorldId (worldId)) {
 				m_LevelCleared.GetComponent <UISprite> ().spriteName = "congratulations";
 				m_LevelCleared.GetComponent <UISprite> ().MakePixelPerfect ();
 				m_Star.GetComponent <UISprite> ().spriteName = "star_level_complete_" + starCount;
@@ -168,7 +168,7 @@ public class LevelCompleteManager : MonoBehaviour
 
 			// On the final level a failure hides the header, star and label and shows the failed
 			// sprite in the score slot instead.
-			if (levelId == 7 && diffifulaty == 3) {
+			if (levelId == 7 && diffifulaty == (int)Constants.DifficultyLevel.kLevelHard) {
 				m_Star.SetActive(false);
 				m_LabelSaveCount.SetActive(false);
 				m_LevelCleared.SetActive(false);
@@ -230,7 +230,7 @@ public class LevelCompleteManager : MonoBehaviour
 		// once difficulty 3 is done.
 		if (levelId == 7) {
 			GameEvents.logFlurryEventWithParams ("MvZ_World_COMPLETE_SCREEN_GO_TO_WORLD_SCREEN", null);
-			if (Settings.get().difficultyId == 3) {
+			if (Settings.get().difficultyId == (int)Constants.DifficultyLevel.kLevelHard) {
 				SceneManager.ChangeScene ("WorldSceen", true);
 			} else {
 				Settings.get().difficultyId = diffifulaty + 1;
@@ -280,7 +280,7 @@ public class LevelCompleteManager : MonoBehaviour
 		if (!isDead) {
 			// The pass mark uses fixed totals here: level 1 has 10, level 7 has 8, and other
 			// levels have 15. Integer division makes the mark 5, 4 and 7, so 7 of 15 passes.
-			int totalInLevel = levelId == 1 ? 10 : levelId == 7 ? 8 : 15;
+			int totalInLevel = levelId == 1 ? Constants.TotalNumberQusForLevel1 : levelId == 7 ? Constants.TotalNumberQusForLevel7 : Constants.TotalNumberQusForLevel2_to_6;
 			if (noCorrectQuestions >= totalInLevel / 2) {
 				starsCount = numberOfStarsForScore (noWrongQuestions, noCorrectQuestions);
 				
@@ -364,7 +364,6 @@ public class LevelCompleteManager : MonoBehaviour
 
 	private string getCurrentDateTime(){
 		
-		string now = "" + System.DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss");
-		return now;
+		return System.DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss");
 	}
 }

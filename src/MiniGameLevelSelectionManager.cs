@@ -180,19 +180,18 @@ public class MiniGameLevelSelectionManager : MonoBehaviour
 	void init()
 	{
 		numLevelOpen = 0;
-		int locationId = 1;
+		int difficulty = 1;
 		numLevelOpen = 0;
 		for(int i=1; i<=MiniGameNumLevels; i++)
 		{
-			if (DataBaseModel.getInstance().isLevelUnLockedForLevel(i, worldId, locationId))
+			if (DataBaseModel.getInstance().isLevelUnLockedForLevel(i, worldId, difficulty))
 			{
 				numLevelOpen += 1;
 			}
-			int stars = DataBaseModel.getInstance().getStarsForLevel(i, worldId, locationId);
-			noStars[i-1] = stars;
+			noStars[i-1] = DataBaseModel.getInstance().getStarsForLevel(i, worldId, difficulty);
 		}
 		
-		drawLevelScreen(locationId);
+		drawLevelScreen(difficulty);
 		// Only levels 1 to numLevelOpen get a tap handler, so locked levels ignore taps; with no
 		// open level the loop never runs.
 		for(int i=0; i<MiniGameNumLevels && numLevelOpen > 0; i++)

@@ -39,19 +39,19 @@ public class MiniGameNumberModel{
 			List<MiniGameNumber> arrQuestions = new List<MiniGameNumber> ();
 			foreach (DataRow row in reader.Rows)
 			{
-				MiniGameNumber countYard = new MiniGameNumber ();
-				countYard.quizTypeId = (int)row [0];
-				countYard.levelId = (int)row [1];
-			    countYard.jumpRangeMin = (int)row [2];
-				countYard.jumpRangeMax = (int)row [3];
-				countYard.jumpRangeDiff = (int)row [4];
-				countYard.slideRangeMinMax = (int)row [5];
-				countYard.slideRangeDiff = (int)row [6];
-				countYard.standard = (string)row [7];
-				countYard.pattern = (string)row [8];
-				countYard.totalCount = (int)row [9];
-				countYard.correctCount = (int)row [10];
-				arrQuestions.Add (countYard);
+				MiniGameNumber numberChase = new MiniGameNumber ();
+				numberChase.quizTypeId = (int)row [0];
+				numberChase.levelId = (int)row [1];
+			    numberChase.jumpRangeMin = (int)row [2];
+				numberChase.jumpRangeMax = (int)row [3];
+				numberChase.jumpRangeDiff = (int)row [4];
+				numberChase.slideRangeMinMax = (int)row [5];
+				numberChase.slideRangeDiff = (int)row [6];
+				numberChase.standard = (string)row [7];
+				numberChase.pattern = (string)row [8];
+				numberChase.totalCount = (int)row [9];
+				numberChase.correctCount = (int)row [10];
+				arrQuestions.Add (numberChase);
 			}
 			return arrQuestions;
 		}

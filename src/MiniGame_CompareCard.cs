@@ -835,7 +835,7 @@ public class MiniGame_CompareCard : MonoBehaviour
 					tr2.localPosition = new Vector3(0, yPos , -1*1);
 					tr2.localScale = new Vector3(objW,objH,objH);
 					// operatorType 1 shows "+". Any other value shows "-".
-					tr2.gameObject.GetComponent<UILabel>().text =currentQuestion.operatorType == 1 ?  "+" : "-";
+					tr2.gameObject.GetComponent<UILabel>().text =currentQuestion.operatorType == (int)e_OperatorType.PLUS ?  "+" : "-";
 				}
 				
 				yPos -= objH;
@@ -885,7 +885,7 @@ public class MiniGame_CompareCard : MonoBehaviour
 					tr2.transform.parent =m_LeftCard.transform;
 					tr2.localPosition = new Vector3(0, yPos , -1*1);
 					tr2.localScale = new Vector3(objW,objH,objH);
-					tr2.gameObject.GetComponent<UILabel>().text =currentQuestion.operatorType == 1 ?  "+" : "-";
+					tr2.gameObject.GetComponent<UILabel>().text =currentQuestion.operatorType == (int)e_OperatorType.PLUS ?  "+" : "-";
 				}
 				yPos -= objH;
 				
@@ -934,7 +934,7 @@ public class MiniGame_CompareCard : MonoBehaviour
 					tr2.transform.parent =m_LeftCard.transform;
 					tr2.localPosition = new Vector3(0, yPos , -1*1);
 					tr2.localScale = new Vector3(objW,objH,objH);
-					tr2.gameObject.GetComponent<UILabel>().text =currentQuestion.operatorType == 1 ?  "+" : "-";
+					tr2.gameObject.GetComponent<UILabel>().text =currentQuestion.operatorType == (int)e_OperatorType.PLUS ?  "+" : "-";
 					yPos -= objH;
 			
 				}
